@@ -71,7 +71,7 @@ namespace JDBGeneral
         }
 
         /// <summary>
-        /// convert(类型, 表达式) -> cast(表达式 as 类型)；bit 常量直接写成 true/false
+        /// convert(类型, 表达式) -> cast(表达式 as 类型)；bit 用函数 convert_bit，结果为 tinyint(1)，读出为 bool
         /// </summary>
         private static string Convert(string sql)
         {
@@ -92,7 +92,7 @@ namespace JDBGeneral
                 sb.Append(sql, pos, m.Index - pos);
                 if (type == "bit")
                 {
-                    sb.Append(expr == "0" ? "false" : "true");
+                    sb.Append(DbHelper._FN + ".convert_bit(" + expr + ")");
                 }
                 else
                 {
