@@ -889,3 +889,32 @@ left join lasc_dm.dm_xtgl_xzdq dq on dq.yhid = mx.yhid and dq.dqid = mx.dqid;
 
 -- T-SQL 的 convert(bit, x)（替身改写为此函数，结果读出为 bool）
 create function lasc_fn.convert_bit(v int) returns tinyint(1) deterministic return v <> 0;
+
+-- ==== 登记（sj_lasc_scdj 登记、团体、告知书、病史、就诊记录） ====
+
+-- 筛查团体：dqid 取团体中第一位登记者的现住地址，没有登记时取建团单位的地区
+create view lasc_fn.vw_lasc_group as
+select g.*, coalesce((select p.jtzz_dqid from lasc_fn.sj_lasc_scdj s
+        join lasc_fn.sj_fybj_grxx p on p.yhid = s.yhid and p.grid = s.grid and p.zt = 0
+        where s.groupid = g.groupid and s.zt = 0 order by s.djrq limit 1), d.dqid) as dqid
+from lasc_fn.sj_lasc_group g
+left join lasc_dm.dm_xtgl_dwdm d on d.yhid = g.yhid and d.dwid = g.dwid
+where g.zt = 0;
+
+-- ==== 登记 end ====
+
+-- ==== 筛查结果（宫颈癌、乳腺癌、标本、LIS 回写） ====
+
+-- ==== 筛查结果 end ====
+
+-- ==== 转介与随访 ====
+
+-- ==== 转介与随访 end ====
+
+-- ==== 统计 ====
+
+-- ==== 统计 end ====
+
+-- ==== 检验申请单 ====
+
+-- ==== 检验申请单 end ====

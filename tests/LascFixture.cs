@@ -71,6 +71,19 @@ namespace AppLasc.Tests
             return CallAs("czy001", cls, fun, fields);
         }
 
+        /// <summary>
+        /// 经 lascDjSaveCallBack 登记一位妇女（地区普查，现住地址五山街道），返回登记数据；fields 覆盖默认字段
+        /// </summary>
+        public JObject Register(string xm, string sfz_hm, params string[] fields)
+        {
+            string[] defaults = { "xm=" + xm, "sfz_hm=" + sfz_hm, "sfz_lx=居民身份证", "csrq=1980-05-20T00:00:00.000Z", "lxdh=13900000000",
+                "jtzz_dqid=440106001000", "hkdz_dqid=440106001000", "sclx=地区普查", "lasc_sm=宫颈癌筛查,乳腺癌筛查", "rylx=农村妇女" };
+            string[] names = fields.Select(x => x.Substring(0, x.IndexOf('='))).ToArray();
+            JObject r = Call("sj_lasc_scdj", "lascDjSaveCallBack", defaults.Where(d => !names.Contains(d.Substring(0, d.IndexOf('=')))).Concat(fields).ToArray());
+            Assert.True((string)r["message"] == "数据提交成功", (string)r["message"]);
+            return (JObject)r["data"];
+        }
+
         public object Scalar(string sql)
         {
             return DbHelper.GetSingle(sql.Replace("lasc_dm.", Dm + ".").Replace("lasc_fn.", Fn + "."));
