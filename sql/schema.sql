@@ -901,6 +901,62 @@ from lasc_fn.sj_lasc_group g
 left join lasc_dm.dm_xtgl_dwdm d on d.yhid = g.yhid and d.dwid = g.dwid
 where g.zt = 0;
 
+-- 筛查登记：登记 + 个人信息 + 团体 + 挂号扩展；dqid 为登记机构地区，nl 为登记时周岁
+create view lasc_fn.vw_lasc_scdj as
+select s.*, p.xm, p.sfz_hm, p.sfz_lx, p.csrq, p.mz, p.gj, p.whcd, p.hjfl, p.jtzz, p.jtzz_dqid, p.hkdz, p.hkdz_dqid,
+  timestampdiff(year, p.csrq, s.djrq) as nl, g.groupname, g.groupType, d.dqid, e.patientid, e.ghid, e.ghrq
+from lasc_fn.sj_lasc_scdj s
+join lasc_fn.sj_fybj_grxx p on p.yhid = s.yhid and p.grid = s.grid and p.zt = 0
+left join lasc_fn.sj_lasc_group g on g.yhid = s.yhid and g.groupid = s.groupid
+left join lasc_dm.dm_xtgl_dwdm d on d.yhid = s.yhid and d.dwid = s.djjgid
+left join lasc_fn.sj_lasc_scdj_extend e on e.yhid = s.yhid and e.djid = s.djid and e.zt = 0
+where s.zt = 0;
+
+-- 待登记的筛查对象：每人一行，带最近一次登记（djid 为空即从未登记），last_scrq 为最近一次筛查日期，nl 为当前周岁
+create view lasc_fn.vw_lasc_scdj_ddj as
+select p.yhid, p.grid, p.xm, p.sfz_hm, p.csrq, p.lxdh, p.jtzz, p.jtzz_dqid, p.hkdz, p.hkdz_dqid, d.dqid,
+  timestampdiff(year, p.csrq, now()) as nl, s.djid, s.djrq, s.scbh, s.lasc_rq as last_scrq
+from lasc_fn.sj_fybj_grxx p
+left join lasc_dm.dm_xtgl_dwdm d on d.yhid = p.yhid and d.dwid = p.dwid
+left join lasc_fn.sj_lasc_scdj s on s.yhid = p.yhid and s.grid = p.grid and s.zt = 0
+  and s.djid = (select x.djid from lasc_fn.sj_lasc_scdj x where x.yhid = p.yhid and x.grid = p.grid and x.zt = 0 order by x.djrq desc limit 1)
+where p.zt = 0;
+
+-- 两癌筛查打印：lasc_zjk 转介卡（_id 为转介 zzid 或登记 djid，取最近一次转介），lasc_gja_hpv_gzs HPV 检查告知书，其余为登记信息
+delimiter //
+create procedure lasc_fn.proc_lasc_print(in _t varchar(64), in _id varchar(64))
+begin
+  if _t = 'lasc_zjk' then
+    select z.*, v.scbh, v.xm, v.sfz_hm, v.csrq, v.nl, v.lxdh, v.jtzz, v.hkdz
+    from lasc_fn.sj_lasc_zz z join lasc_fn.vw_lasc_scdj v on v.yhid = z.yhid and v.djid = z.djid
+    where z.zt = 0 and (z.zzid = _id or z.djid = _id) order by z.zjrq desc limit 1;
+  elseif _t = 'lasc_gja_hpv_gzs' then
+    select v.djid, v.grid, v.scbh, v.xm, v.sfz_hm, v.csrq, v.nl, v.lxdh, v.jtzz, v.lasc_sm, v.djrq,
+      h.jcdh, h.jcrq, h.jcdwmc
+    from lasc_fn.vw_lasc_scdj v left join lasc_fn.sj_lasc_gja_hpv h on h.yhid = v.yhid and h.djid = v.djid and h.zt = 0
+    where v.djid = _id;
+  else
+    select * from lasc_fn.vw_lasc_scdj where djid = _id;
+  end if;
+end //
+delimiter ;
+
+-- HIS 替身的挂号病人（BzInterFace.BZ_IO_PatienList 查询）
+create table lasc_fn.his_patient (
+  patientid varchar(64),
+  registerid varchar(64),
+  number varchar(64),
+  name varchar(64),
+  xh varchar(16),
+  contactid varchar(64),
+  birtday datetime,
+  phonenumber varchar(64),
+  registertime datetime,
+  doctorname varchar(64),
+  departmentsname varchar(64),
+  key ix_his_patient (registertime)
+);
+
 -- ==== 登记 end ====
 
 -- ==== 筛查结果（宫颈癌、乳腺癌、标本、LIS 回写） ====

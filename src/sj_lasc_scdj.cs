@@ -666,11 +666,11 @@ namespace AppLasc
                     if (requst["sclx"] == "地区普查")
                     {
                         //接收地区普查
-                        if (_address == "jtzz" && jtzz_xzdq.xzjb <= _gsxzjb)
+                        if (_address == "jtzz" && jtzz_xzdq.xzjb >= _gsxzjb)
                         {
                             dqmc = _gsxzjb == 2 ? jtzz_xzdq.sheng : (_gsxzjb == 3 ? jtzz_xzdq.shi : (_gsxzjb == 4 ? jtzz_xzdq.xian : (_gsxzjb == 5 ? jtzz_xzdq.xiang : jtzz_xzdq.cun)));
                         }
-                        else if (_address == "hkdz" && hkdz_xzdq.xzjb <= _gsxzjb)
+                        else if (_address == "hkdz" && hkdz_xzdq.xzjb >= _gsxzjb)
                         {
                             dqmc = _gsxzjb == 2 ? hkdz_xzdq.sheng : (_gsxzjb == 3 ? hkdz_xzdq.shi : (_gsxzjb == 4 ? hkdz_xzdq.xian : (_gsxzjb == 5 ? hkdz_xzdq.xiang : hkdz_xzdq.cun)));
                         }
