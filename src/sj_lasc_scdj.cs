@@ -514,11 +514,11 @@ namespace AppLasc
                         string nowSQL = string.Empty;
                         if (!string.IsNullOrEmpty(obj["ContactID"].ToString()))
                         {
-                            nowSQL = "select top 1 * from " + DbHelper._FN + ".dbo.vw_lasc_scdj where sfz_hm='" + SqlText(obj["ContactID"].ToString()) + "' order by jdrq desc";
+                            nowSQL = "select top 1 * from " + DbHelper._FN + ".dbo.vw_lasc_scdj where sfz_hm='" + SqlText(obj["ContactID"].ToString()) + "' order by djrq desc";
                         }
                         else if (!string.IsNullOrEmpty(obj["patientid"].ToString()))
                         {
-                            nowSQL = "select top 1 * from " + DbHelper._FN + ".dbo.vw_lasc_scdj where patientid='" + SqlText(obj["patientid"].ToString()) + "' order by jdrq desc";
+                            nowSQL = "select top 1 * from " + DbHelper._FN + ".dbo.vw_lasc_scdj where patientid='" + SqlText(obj["patientid"].ToString()) + "' order by djrq desc";
                         }
                         JArray now_arr = DbHelper.QueryArr(nowSQL);
                         if (now_arr.Count > 0)
