@@ -892,9 +892,11 @@ create function lasc_fn.convert_bit(v int) returns tinyint(1) deterministic retu
 
 -- ==== 登记（sj_lasc_scdj 登记、团体、告知书、病史、就诊记录） ====
 
--- 筛查团体：dqid 取团体中第一位登记者的现住地址，没有登记时取建团单位的地区
+-- 筛查团体：dqid 取团体中第一位登记者的归属地址（设置 21203：hkdz 户口地址，否则现住地址），没有登记时取建团单位的地区
 create view lasc_fn.vw_lasc_group as
-select g.*, coalesce((select p.jtzz_dqid from lasc_fn.sj_lasc_scdj s
+select g.*, coalesce((select case when (select x.csz from lasc_dm.dm_xtgl_xtsz x where x.yhid = g.yhid and x.csdm = '21203'
+          and (x.dwid = g.dwid or x.dwid = '') order by x.dwid desc limit 1) = 'hkdz' then p.hkdz_dqid else p.jtzz_dqid end
+        from lasc_fn.sj_lasc_scdj s
         join lasc_fn.sj_fybj_grxx p on p.yhid = s.yhid and p.grid = s.grid and p.zt = 0
         where s.groupid = g.groupid and s.zt = 0 order by s.djrq limit 1), d.dqid) as dqid
 from lasc_fn.sj_lasc_group g

@@ -63,6 +63,25 @@ namespace AppLasc.Tests
         }
 
         [Fact]
+        public void LascDjSaveCallBackGroupsByTheRegisteredAddressWhenSetTo()
+        {
+            f.Scalar("update lasc_dm.dm_xtgl_xtsz set csz='hkdz' where csdm='21203'");
+            try
+            {
+                JObject a = f.Register("韩春梅", "440106198005200322", "hkdz_dqid=440106002000");
+                JObject b = f.Register("韩春兰", "440106198005200349", "hkdz_dqid=440106002000");
+                Assert.StartsWith("440106002000", (string)a["scbh"]);
+                Assert.Equal((string)a["groupid"], (string)b["groupid"]);
+                Assert.Equal("石牌街道", (string)f.Scalar("select groupname from lasc_fn.sj_lasc_group where groupid='" + (string)b["groupid"] + "'"));
+                Assert.Equal("户口地址必须选择到乡镇级", SaveMsg("czy001", "hkdz_dqid=440106000000"));
+            }
+            finally
+            {
+                f.Scalar("update lasc_dm.dm_xtgl_xtsz set csz='jtzz' where csdm='21203'");
+            }
+        }
+
+        [Fact]
         public void LascDjSaveCallBackRefusals()
         {
             Assert.Equal("地区普查筛查年龄在35-60之间", SaveMsg("czy001", "csrq=2000-01-01T00:00:00.000Z"));
