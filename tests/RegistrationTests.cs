@@ -135,6 +135,12 @@ namespace AppLasc.Tests
                 JObject r = (JObject)ys["dscList"][0];
                 Assert.True((bool)r["rxa_cc"] && (bool)r["rxa_mb"] && !(bool)r["gja_xb"] && !(bool)r["gja_bl"]);
                 Assert.Empty((JArray)r["imgList"]);
+
+                // 从挂号病人登记：写入扩展行，挂号列表按 patientid 带出其登记
+                JObject c = f.Register("郑丽娟", "440106199001010024", "csrq=1990-01-01T00:00:00.000Z", "patientid=p02", "ghid=g02", "bz=门诊挂号");
+                Assert.Equal("g02", (string)f.Scalar("select ghid from lasc_fn.sj_lasc_scdj_extend where djid='" + (string)c["djid"] + "' and patientid='p02'"));
+                hs = (JObject)Dj("lascDjSearch", "type=hsgzz", "xm=郑丽")["data"];
+                Assert.Equal((string)c["scbh"], (string)hs["ghList"][1]["scbh"]);
             }
             finally
             {
