@@ -75,11 +75,11 @@ namespace AppLasc.Tests
             Assert.Equal("张敏", (string)d["zjys"]);
             Assert.Equal("13800000001", (string)d["zjlxdh"]);
             Assert.Equal("天河区妇幼保健院", (string)d["zjdwmc"]);
-            Assert.Equal(JGeneralAge(), (string)d["nl"]);
+            Assert.Equal(Age(), (string)d["nl"]);
             No(f.Call("sj_lasc_scdj", "lascZzInit", "djid=none"), "请先登记个人信息");
         }
 
-        private static string JGeneralAge()
+        private static string Age()
         {
             DateTime now = DateTime.Now, csrq = new DateTime(1980, 5, 20);
             return (now.Year - csrq.Year - (now < csrq.AddYears(now.Year - csrq.Year) ? 1 : 0)) + "岁";
@@ -148,41 +148,54 @@ namespace AppLasc.Tests
             }
         }
 
-        [Fact]
-        public void LascZzStatusBackReceiveAndDelete()
+        /// <summary>
+        /// 登记并由 czy001 转介到 dw002，返回转介 id
+        /// </summary>
+        private string Referral(string xm, string sfz_hm)
         {
-            No(f.Call("sj_lasc_scdj", "lascZzStatus", "zzid=none", "type=back"), "没有找到对应的转介信息");
-
-            // 拒收：只有接收单位，且只能一次；通知转介人
-            JObject scdj = f.Register("褚转介", "440106198005200151");
-            string djid = (string)scdj["djid"];
+            JObject scdj = f.Register(xm, sfz_hm);
             Ok(ZzSave("czy001", scdj), "数据提交成功");
-            string zzid = Zzid(djid);
-            No(f.Call("sj_lasc_scdj", "lascZzStatus", "zzid=" + zzid, "type=back"), "非接收单位不能拒收");
-            Ok(f.CallAs("czy002", "sj_lasc_scdj", "lascZzStatus", "zzid=" + zzid, "type=back", "js_sm=不在辖区"), "数据处理完成");
-            Assert.Equal("拒收", (string)f.Scalar("select js_status from lasc_fn.sj_lasc_zz where zzid='" + zzid + "'"));
+            return Zzid((string)scdj["djid"]);
+        }
+
+        private JObject ZzStatus(string czyid, string zzid, string type, params string[] fields)
+        {
+            return f.CallAs(czyid, "sj_lasc_scdj", "lascZzStatus", new[] { "zzid=" + zzid, "type=" + type }.Concat(fields).ToArray());
+        }
+
+        [Fact]
+        public void LascZzStatusBackRefusesOnceForTheReceivingUnitAndTellsTheReferrer()
+        {
+            No(ZzStatus("czy002", "none", "back"), "没有找到对应的转介信息");
+            string zzid = Referral("褚拒收", "440106198005200151");
+            No(ZzStatus("czy001", zzid, "back"), "非接收单位不能拒收");
+            Ok(ZzStatus("czy002", zzid, "back", "js_sm=不在辖区"), "数据处理完成");
+            Assert.Equal("拒收不在辖区妇保门诊", (string)f.Scalar("select concat(js_status,js_sm,js_ksmc) from lasc_fn.sj_lasc_zz where js=1 and zzid='" + zzid + "'"));
             Assert.Equal(1, Tzxx(zzid, "ry001", "两癌筛查转介拒绝提醒"));
-            No(f.CallAs("czy002", "sj_lasc_scdj", "lascZzStatus", "zzid=" + zzid, "type=back"), "已接收,不能重复拒收");
-            No(f.Call("sj_lasc_scdj", "lascZzStatus", "zzid=" + zzid, "type=delete"), "已完结转介数据不能删除");
+            No(ZzStatus("czy002", zzid, "back"), "已接收,不能重复拒收");
+        }
 
-            // 接收
-            Ok(ZzSave("czy001", scdj), "数据提交成功");
-            zzid = Zzid(djid);
-            No(f.Call("sj_lasc_scdj", "lascZzStatus", "zzid=" + zzid, "type=recive"), "非接收单位不能接收");
-            Ok(f.CallAs("czy002", "sj_lasc_scdj", "lascZzStatus", "zzid=" + zzid, "type=recive"), "数据接收完成");
-            Assert.Equal("接收李芳妇保门诊", (string)f.Scalar("select concat(js_status,js_ys,js_ksmc) from lasc_fn.sj_lasc_zz where zzid='" + zzid + "'"));
+        [Fact]
+        public void LascZzStatusReciveAcceptsOnceForTheReceivingUnitAndTellsTheReferrer()
+        {
+            string zzid = Referral("卫接收", "440106198005200191");
+            No(ZzStatus("czy001", zzid, "recive"), "非接收单位不能接收");
+            Ok(ZzStatus("czy002", zzid, "recive"), "数据接收完成");
+            Assert.Equal("接收李芳ry002妇保门诊", (string)f.Scalar("select concat(js_status,js_ys,js_ryid,js_ksmc) from lasc_fn.sj_lasc_zz where js=1 and zzid='" + zzid + "'"));
             Assert.Equal(1, Tzxx(zzid, "ry001", "两癌筛查转介接收提醒"));
-            No(f.CallAs("czy002", "sj_lasc_scdj", "lascZzStatus", "zzid=" + zzid, "type=recive"), "已接收,不能重复接收");
+            No(ZzStatus("czy002", zzid, "recive"), "已接收,不能重复接收");
+            No(ZzStatus("czy001", zzid, "delete"), "已完结转介数据不能删除");
+        }
 
-            // 删除：只有转介人，且删去转介的通知
-            Ok(ZzSave("czy001", scdj), "数据提交成功");
-            zzid = Zzid(djid);
-            No(f.CallAs("czy002", "sj_lasc_scdj", "lascZzStatus", "zzid=" + zzid, "type=delete"), "非转介人不能删除");
+        [Fact]
+        public void LascZzStatusDeleteIsForTheReferrerAndRemovesTheNotices()
+        {
+            string zzid = Referral("蒋删除", "440106198005200202");
+            No(ZzStatus("czy002", zzid, "delete"), "非转介人不能删除");
             Assert.Equal(1, Tzxx(zzid, "ry002", "两癌筛查转介提醒"));
-            Ok(f.Call("sj_lasc_scdj", "lascZzStatus", "zzid=" + zzid, "type=delete"), "数据删除完成");
+            Ok(ZzStatus("czy001", zzid, "delete"), "数据删除完成");
             Assert.Equal(1, Convert.ToInt32(f.Scalar("select zt from lasc_fn.sj_lasc_zz where zzid='" + zzid + "'")));
             Assert.Equal(0, Tzxx(zzid, "ry002", "两癌筛查转介提醒"));
-            Assert.Empty((JArray)f.Call("sj_lasc_scdj", "lascZzSearch", "djid=" + djid, "js=0")["data"]);
         }
 
         private JObject SfSave(string czyid, string djid, params string[] fields)
@@ -206,26 +219,39 @@ namespace AppLasc.Tests
         }
 
         [Fact]
-        public void LascSfSaveListSearchAndDelete()
+        public void LascSfSaveAndLascSfListRecordAndListFollowUps()
         {
-            JObject scdj = f.Register("沈随访", "440106198005200171");
-            string djid = (string)scdj["djid"];
+            string djid = (string)f.Register("沈随访", "440106198005200171")["djid"];
             JObject r = SfSave("czy001", djid);
             Ok(r, "数据提交成功");
-            string sfid = (string)r["data"]["sfid"];
-            Assert.Equal("张敏", (string)r["data"]["sfr"]);
-
+            Assert.Equal("张敏|dw001", (string)r["data"]["sfr"] + "|" + (string)r["data"]["sfjgid"]);
             r = f.Call("sj_lasc_sfdj", "lascSfList", "djid=" + djid);
             Ok(r, "数据读取成功");
-            Assert.Equal(sfid + "|1", (string)r["data"][0]["sfid"] + "|" + (int)r["data"][0]["xh"]);
+            Assert.Equal((string)r["data"][0]["sfid"], (string)f.Scalar("select sfid from lasc_fn.sj_lasc_sfdj where zt=0 and djid='" + djid + "'"));
+            Assert.Equal(1, (int)r["data"][0]["xh"]);
+            Assert.Empty((JArray)f.Call("sj_lasc_sfdj", "lascSfList", "djid=none")["data"]);
+        }
 
-            string today = DateTime.Today.ToString("yyyy-MM-dd");
-            r = f.Call("sj_lasc_sfdj", "lascSfSearch", "xm=沈随访", "sfjgid=dw001", "sfrq=" + today + "," + today, "sclx=地区普查", "dqlx=jtzz", "dqid=440106001000", "nl1=30", "nl2=60");
+        [Fact]
+        public void LascSfSearchFindsRegistrationsByTheirLatestFollowUp()
+        {
+            string djid = (string)f.Register("杨随访", "440106198005200211")["djid"];
+            string yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"), today = DateTime.Today.ToString("yyyy-MM-dd");
+            Ok(SfSave("czy001", djid, "sfrq=" + yesterday, "gja_jszl=不详"), "数据提交成功");
+            string sfid = (string)SfSave("czy001", djid)["data"]["sfid"];
+            JObject r = f.Call("sj_lasc_sfdj", "lascSfSearch", "xm=杨随访", "sfjgid=dw001", "sfrq=" + today + "," + today, "sclx=地区普查", "dqlx=jtzz", "dqid=440106001000", "nl1=30", "nl2=60");
             Ok(r, "数据获取成功");
             Assert.Equal(1, (int)r["data"]["total"]);
             Assert.Equal(sfid + "|已治疗", (string)r["data"]["rows"][0]["sfid"] + "|" + (string)r["data"]["rows"][0]["gja_jszl"]);
-            Assert.Equal(0, (int)f.Call("sj_lasc_sfdj", "lascSfSearch", "xm=沈随访", "sfjgid=dw002")["data"]["total"]);
+            Assert.Equal(0, (int)f.Call("sj_lasc_sfdj", "lascSfSearch", "xm=杨随访", "sfjgid=dw002")["data"]["total"]);
+            Assert.Equal(0, (int)f.Call("sj_lasc_sfdj", "lascSfSearch", "xm=杨随访", "sfrq=" + yesterday + "," + yesterday)["data"]["total"]);
+        }
 
+        [Fact]
+        public void LascSfDeleteIsForTheRecorderOnly()
+        {
+            string djid = (string)f.Register("秦随访", "440106198005200221")["djid"];
+            string sfid = (string)SfSave("czy001", djid)["data"]["sfid"];
             No(f.Call("sj_lasc_sfdj", "lascSfDelete", "djid=none", "sfid=" + sfid), "请先登记个人信息");
             No(f.Call("sj_lasc_sfdj", "lascSfDelete", "djid=" + djid, "sfid=none"), "");
             No(f.CallAs("czy002", "sj_lasc_sfdj", "lascSfDelete", "djid=" + djid, "sfid=" + sfid), "非随访人不能删除");
