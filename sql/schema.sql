@@ -903,15 +903,25 @@ from lasc_fn.sj_lasc_group g
 left join lasc_dm.dm_xtgl_dwdm d on d.yhid = g.yhid and d.dwid = g.dwid
 where g.zt = 0;
 
--- 筛查登记：登记 + 个人信息 + 团体 + 挂号扩展；dqid 为登记机构地区，nl 为登记时周岁
+-- 登记的最近一次随访（每个登记一行，没有随访时随访列为空），供 vw_lasc_scdj 连接
+create view lasc_fn.vw_lasc_scdj_sf as
+select s.yhid, s.djid, f.sfid, f.sfrq, f.sfjgid, f.sfjgmc, f.rxa_jszl, f.gja_jszl
+from lasc_fn.sj_lasc_scdj s
+left join lasc_fn.sj_lasc_sfdj f on f.yhid = s.yhid and f.sfid = (select x.sfid from lasc_fn.sj_lasc_sfdj x
+    where x.yhid = s.yhid and x.djid = s.djid and x.zt = 0 order by x.sfrq desc, x.sfid desc limit 1)
+where s.zt = 0;
+
+-- 筛查登记：登记 + 个人信息 + 团体 + 挂号扩展 + 最近一次随访；dqid 为登记机构地区，nl 为登记时周岁
 create view lasc_fn.vw_lasc_scdj as
 select s.*, p.xm, p.sfz_hm, p.sfz_lx, p.csrq, p.mz, p.gj, p.whcd, p.hjfl, p.jtzz, p.jtzz_dqid, p.hkdz, p.hkdz_dqid,
-  timestampdiff(year, p.csrq, s.djrq) as nl, g.groupname, g.groupType, d.dqid, e.patientid, e.ghid, e.ghrq
+  timestampdiff(year, p.csrq, s.djrq) as nl, g.groupname, g.groupType, d.dqid, e.patientid, e.ghid, e.ghrq,
+  sf.sfid, sf.sfrq, sf.sfjgid, sf.sfjgmc, sf.rxa_jszl, sf.gja_jszl
 from lasc_fn.sj_lasc_scdj s
 join lasc_fn.sj_fybj_grxx p on p.yhid = s.yhid and p.grid = s.grid and p.zt = 0
 left join lasc_fn.sj_lasc_group g on g.yhid = s.yhid and g.groupid = s.groupid
 left join lasc_dm.dm_xtgl_dwdm d on d.yhid = s.yhid and d.dwid = s.djjgid
 left join lasc_fn.sj_lasc_scdj_extend e on e.yhid = s.yhid and e.djid = s.djid and e.zt = 0
+left join lasc_fn.vw_lasc_scdj_sf sf on sf.yhid = s.yhid and sf.djid = s.djid
 where s.zt = 0;
 
 -- 待登记的筛查对象：每人一行，带最近一次登记（djid 为空即从未登记），last_scrq 为最近一次筛查日期，nl 为当前周岁
@@ -976,25 +986,6 @@ left join lasc_fn.sj_fybj_grxx p on p.yhid = zz.yhid and p.grid = zz.grid and p.
 left join lasc_fn.sj_lasc_scdj s on s.yhid = zz.yhid and s.djid = zz.djid and s.zt = 0
 left join lasc_dm.dm_xtgl_dwdm d on d.yhid = zz.yhid and d.dwid = zz.zjdwid
 where zz.zt = 0;
-
--- 登记的最近一次随访（每个登记一行，没有随访时随访列为空），供 vw_lasc_scdj 连接
-create view lasc_fn.vw_lasc_scdj_sf as
-select s.yhid, s.djid, f.sfid, f.sfrq, f.sfjgid, f.sfjgmc, f.rxa_jszl, f.gja_jszl
-from lasc_fn.sj_lasc_scdj s
-left join lasc_fn.sj_lasc_sfdj f on f.yhid = s.yhid and f.sfid = (select x.sfid from lasc_fn.sj_lasc_sfdj x
-    where x.yhid = s.yhid and x.djid = s.djid and x.zt = 0 order by x.sfrq desc, x.sfid desc limit 1)
-where s.zt = 0;
-
--- 临时：vw_lasc_scdj 由登记部分建立，合并时删去此视图
-create view lasc_fn.vw_lasc_scdj as
-select s.*, p.xm, p.sfz_hm, p.csrq, p.hkdz_dqid, p.jtzz_dqid, timestampdiff(year, p.csrq, s.djrq) as nl,
-  g.groupname, d.dqid, sf.sfid, sf.sfrq, sf.sfjgid, sf.sfjgmc, sf.rxa_jszl, sf.gja_jszl
-from lasc_fn.sj_lasc_scdj s
-join lasc_fn.sj_fybj_grxx p on p.yhid = s.yhid and p.grid = s.grid and p.zt = 0
-left join lasc_fn.sj_lasc_group g on g.yhid = s.yhid and g.groupid = s.groupid
-left join lasc_dm.dm_xtgl_dwdm d on d.yhid = s.yhid and d.dwid = s.djjgid
-left join lasc_fn.vw_lasc_scdj_sf sf on sf.yhid = s.yhid and sf.djid = s.djid
-where s.zt = 0;
 
 -- ==== 转介与随访 end ====
 
