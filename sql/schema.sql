@@ -917,4 +917,62 @@ where g.zt = 0;
 
 -- ==== 检验申请单 ====
 
+-- 申请单模板项目
+create table lasc_dm.dm_xtgl_fybj_sqdmx (
+  yhid varchar(64),
+  mxid varchar(64),
+  bbzl text,
+  last_modified datetime,
+  sqdid varchar(64),
+  xh int,
+  xmdm text,
+  xmmc text,
+  zt tinyint unsigned,
+  key ix_dm_xtgl_fybj_sqdmx (yhid,sqdid)
+);
+
+-- 申请单明细（tmh 为分组标本的条码）
+create table lasc_fn.sj_fybj_sqdmx (
+  yhid varchar(64),
+  mxid varchar(64),
+  bbzl varchar(64),
+  dwid varchar(64),
+  last_modified datetime,
+  sqdh varchar(64),
+  tmh varchar(64),
+  xh int,
+  xmdm text,
+  xmmc text,
+  zt tinyint unsigned,
+  key ix_sj_fybj_sqdmx (yhid,sqdh)
+);
+
+-- HIS/LIS 替身：条码（BZ_IO_BARCODECREATE 写入）
+create table lasc_fn.his_lis_tm (
+  yhid varchar(64),
+  tmh varchar(64),
+  sqdh varchar(64),
+  daid varchar(64),
+  sex text,
+  mkid varchar(64),
+  ksid varchar(64),
+  sqdmc text,
+  sqddm text,
+  sqrq datetime,
+  bbzl text,
+  xmmc text,
+  cjsj datetime,
+  key ix_his_lis_tm (sqdh)
+);
+
+-- HIS/LIS 替身：LIS 的检验结果（外部数据，BZ_IO_LOADLISTDATA 按申请单号读取）
+create table lasc_fn.his_lis_jg (
+  sqdh varchar(64),
+  ywsx varchar(64),
+  xmmc text,
+  jg text,
+  dw text,
+  key ix_his_lis_jg (sqdh)
+);
+
 -- ==== 检验申请单 end ====

@@ -151,3 +151,7 @@ insert into lasc_dm.dm_xtgl_sjzdxm (yhid,zdlbid,xmid,mc,xh,zt,last_modified) val
 -- 检验申请单模板
 insert into lasc_dm.dm_xtgl_fybj_sqd (yhid,sqdid,dwid,mkid,ksid,sqdmc,sqddm,bz,zt,last_modified) values
   ('1001','sqd001','dw001','212','ks001','两癌筛查检验申请单','LASC01','两癌检验',0,now());
+insert into lasc_dm.dm_xtgl_fybj_sqdmx (yhid,mxid,sqdid,xmdm,xmmc,bbzl,xh,zt,last_modified) values
+  ('1001','sqdmx001','sqd001','HPV','HPV检测','宫颈脱落细胞',1,0,now()),
+  ('1001','sqdmx002','sqd001','TCT','宫颈液基薄层细胞学检查','宫颈脱落细胞',2,0,now()),
+  ('1001','sqdmx003','sqd001','BDCG','白带常规','阴道分泌物',3,0,now());

@@ -3404,7 +3404,7 @@ namespace AppLasc
                         }
                         else
                         {
-                            strMsg = "未找到设置的申请单模板";
+                            throw new Exception("未找到设置的申请单模板");
 
                         }
                     }

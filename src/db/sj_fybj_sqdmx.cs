@@ -1,0 +1,20 @@
+using System;
+
+namespace db
+{
+    [DbTable("sj_fybj_sqdmx", "mxid")]
+    public class sj_fybj_sqdmx
+    {
+        public string yhid { get; set; }
+        public string mxid { get; set; }
+        public string bbzl { get; set; }
+        public string dwid { get; set; }
+        public DateTime last_modified { get; set; }
+        public string sqdh { get; set; }
+        public string tmh { get; set; }
+        public int xh { get; set; }
+        public string xmdm { get; set; }
+        public string xmmc { get; set; }
+        public byte zt { get; set; }
+    }
+}
