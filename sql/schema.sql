@@ -905,6 +905,38 @@ where g.zt = 0;
 
 -- ==== 筛查结果（宫颈癌、乳腺癌、标本、LIS 回写） ====
 
+-- 标本编号：图片取该标本类型检查表（HPV、TCT、病理）挂在登记上的第一张图片
+create view lasc_fn.vw_lasc_gja_bbjl as
+select b.*, p.httpurl as ImgagesUrl, p.httpurl is not null as GetImages
+from lasc_fn.sj_lasc_gja_bbjl b
+left join lasc_fn.sj_photo_img p on p.imgid = (select i.imgid from lasc_fn.sj_photo_img i
+        where i.yhid = b.yhid and i.dybid = b.djid and i.zt = 0
+        and i.dyb = case b.bblx when 'HPV' then 'sj_lasc_gja_hpv' when 'TCT' then 'sj_lasc_gja_gjxb' else 'sj_lasc_gja_blzd' end
+        order by i.last_modified limit 1)
+where b.zt = 0;
+
+-- 登记（djid）的就诊记录在本单位（dwid）的白带检验结果，按时间先后（后面的覆盖前面的）
+delimiter //
+create procedure lasc_fn.proc_lasc_fkjc_lisresult(in p_yhid varchar(64), in p_dwid varchar(64), in p_djid varchar(64))
+begin
+  select mx.xmmc, mx.jg
+  from lasc_fn.sj_fybj_jzjl j
+  join lasc_fn.sj_fybj_yzjl_hyjcmx mx on mx.yhid = j.yhid and mx.jzid = j.jzid and mx.zt = 0
+  where j.yhid = p_yhid and j.daid = p_djid and j.dyb = 'sj_lasc_scdj' and j.zt = 0 and mx.dwid = p_dwid
+  order by j.jzrq, mx.last_modified;
+end //
+delimiter ;
+
+-- 消息平台替身自己的表：lascMessageSend 要发送的消息
+create table lasc_fn.ifs_message (
+  xxid int auto_increment primary key,
+  yhid varchar(64),
+  djid varchar(64),
+  sjhm varchar(64),
+  xxnr text,
+  fssj datetime
+);
+
 -- ==== 筛查结果 end ====
 
 -- ==== 转介与随访 ====

@@ -109,6 +109,8 @@ namespace AppLasc
             {
                 dataStatu = false;
                 fkjc = new db.sj_lasc_gja_fkjc();
+                fkjc.yhid = Czy.yhid;
+                fkjc.dwid = Czy.dwid;
                 fkjc.djid = scdj.djid;
                 fkjc.wy = "正常";
                 fkjc.yd = "正常";
@@ -426,6 +428,7 @@ namespace AppLasc
                     if (scdj != null)
                     {
                         string mtype = requst["type"];
+                        scdj.lasc_process = scdj.lasc_process ?? string.Empty;//登记时未填筛查进度
                         DateTime fDateTime = scdj.lasc_rq == DefaultValue.DefaultValueForNullDate ? DateTime.Now : scdj.lasc_rq;
                         if ((DateTime.Compare(DateTime.Now, fDateTime.AddDays(_editDay)) >= 0) && scdj.lasc_gja_finish)
                         {
@@ -1509,7 +1512,7 @@ namespace AppLasc
                 db.sj_lasc_gja_bbjl model = GjaBbbhWrite(scdj, bblx, bbbh);
                 if (model != null)
                 {
-                    List.Add(model);
+                    List.Add(dbll.bSjlascgjabbjl.AddSql(model));
                 }
             }
         }
@@ -1527,6 +1530,10 @@ namespace AppLasc
                 model.dwid = scdj.dwid;
                 model.zt = 0;
                 model.last_modified = DateTime.Now;
+            }
+            else
+            {
+                model = null;//已登记的标本编号不再新增
             }
             return model;
         }
@@ -1595,6 +1602,7 @@ namespace AppLasc
                 ArrayList ListRz = new ArrayList();
                 bool _bgjasc = false;
                 string strMsg = string.Empty;
+                scdj.lasc_process = scdj.lasc_process ?? string.Empty;//登记时未填筛查进度
                 db.UnitCode model = dbll.bDmxtgldwdm.GetModel(scdj.yhid, Czy.dwid);
                 db.sj_lasc_gja_fkjc fkjc = dbll.bSjlascgjafkjc.GetModel(scdj.yhid, scdj.djid);
                 if (fkjc == null)
