@@ -17,7 +17,7 @@ namespace AppOpenIFS
             cmd.Parameters.Add("@yhid", scdj.yhid);
             cmd.Parameters.Add("@djid", scdj.djid);
             cmd.Parameters.Add("@sjhm", scdj.lxdh);
-            cmd.Parameters.Add("@xxnr", "您的两癌筛查（筛查编号" + scdj.scbh + "）已完成，请到" + scdj.lasc_scdwmc + "领取筛查结果。");
+            cmd.Parameters.Add("@xxnr", "您的两癌筛查（筛查编号" + scdj.scbh + "）已完成，请到" + (string.IsNullOrEmpty(scdj.lasc_scdwmc) ? scdj.djjgmc : scdj.lasc_scdwmc) + "领取筛查结果。");
             cmd.Parameters.Add("@fssj", DateTime.Now);
             DbHelper.ExecuteSqlTran(new ArrayList { cmd });
         }
