@@ -428,7 +428,6 @@ namespace AppLasc
                     if (scdj != null)
                     {
                         string mtype = requst["type"];
-                        scdj.lasc_process = scdj.lasc_process ?? string.Empty;//登记时未填筛查进度
                         DateTime fDateTime = scdj.lasc_rq == DefaultValue.DefaultValueForNullDate ? DateTime.Now : scdj.lasc_rq;
                         if ((DateTime.Compare(DateTime.Now, fDateTime.AddDays(_editDay)) >= 0) && scdj.lasc_gja_finish)
                         {
@@ -1602,7 +1601,6 @@ namespace AppLasc
                 ArrayList ListRz = new ArrayList();
                 bool _bgjasc = false;
                 string strMsg = string.Empty;
-                scdj.lasc_process = scdj.lasc_process ?? string.Empty;//登记时未填筛查进度
                 db.UnitCode model = dbll.bDmxtgldwdm.GetModel(scdj.yhid, Czy.dwid);
                 db.sj_lasc_gja_fkjc fkjc = dbll.bSjlascgjafkjc.GetModel(scdj.yhid, scdj.djid);
                 if (fkjc == null)

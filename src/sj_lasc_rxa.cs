@@ -325,7 +325,6 @@ namespace AppLasc
                     if (scdj != null)
                     {
                         string type = requst["type"];//编辑类型
-                        scdj.lasc_process = scdj.lasc_process ?? string.Empty;//登记时未填筛查进度
 
                         DateTime scdjrq = scdj.lasc_rq == eroStandComm.DefaultValue.DefaultValueForNullDate ? DateTime.Now : scdj.lasc_rq;
                         if (DateTime.Compare(DateTime.Now, scdjrq.AddDays(_editDay)) >= 0 && scdj.lasc_rxa_finish)

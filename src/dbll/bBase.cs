@@ -10,7 +10,7 @@ using JDBGeneral;
 namespace dbll
 {
     /// <summary>
-    /// 数据表的通用访问：表名与主键取自模型的 DbTable，dm_* 在代码库，其余在业务库
+    /// 数据表的通用访问：表名与主键取自模型的 DbTable，dm_* 在代码库，其余在业务库；NULL 字符串读为空串
     /// </summary>
     public class bBase<T> where T : new()
     {
@@ -65,6 +65,10 @@ namespace dbll
                     if (dt.Columns.Contains(p.Name) && row[p.Name] != DBNull.Value)
                     {
                         p.SetValue(model, Convert.ChangeType(row[p.Name], p.PropertyType));
+                    }
+                    else if (p.PropertyType == typeof(string))
+                    {
+                        p.SetValue(model, string.Empty);
                     }
                 }
                 list.Add(model);
