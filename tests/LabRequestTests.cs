@@ -148,6 +148,9 @@ namespace AppLasc.Tests
             string jzid = (string)f.Scalar("select jzid from lasc_fn.sj_fybj_jzjl where daid='" + djid + "' and dyb='sj_lasc_scdj' and dybid='" + djid + "' and zt=0");
             Assert.Equal(3L, f.Scalar("select count(*) from lasc_fn.sj_fybj_yzjl_hyjcmx where jzid='" + jzid + "' and yhid='1001' and dwid='dw001' and zt=0"));
             Assert.Equal("III度", (string)f.Scalar("select jg from lasc_fn.sj_fybj_yzjl_hyjcmx where jzid='" + jzid + "' and ywsx='QJD' and zt=0"));
+            JObject fk = (JObject)f.Call("sj_lasc_gja", "gjaInit", "djid=" + djid, "type=gja_fk")["data"];
+            Assert.Equal("III度", (string)fk["fmw_qjd"]);
+            Assert.Equal("(+)", (string)fk["fmw_dc"]);
         }
     }
 }
