@@ -1,10 +1,12 @@
 // 医院 HIS/LIS 接口的替身：真正的 HIS/LIS 在此无法得到。
 // 挂号病人、条码和检验结果放在替身自己的小表里（见 sql/schema.sql 的 his_* 表）。
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using db;
 using JDBGeneral;
+using JGeneral;
 using Newtonsoft.Json.Linq;
 
 namespace AppInterFace
@@ -68,11 +70,11 @@ namespace AppInterFace
                 string bbzl = (string)mx["bbzl"] ?? string.Empty;
                 groups[bbzl] = groups.ContainsKey(bbzl) ? groups[bbzl] + "," + (string)mx["xmmc"] : (string)mx["xmmc"];
             }
-            System.Collections.ArrayList list = new System.Collections.ArrayList();
+            ArrayList list = new ArrayList();
             foreach (KeyValuePair<string, string> g in groups)
             {
-                string tmh = JDBGeneral.JImportData.GetTableid(string.Empty);
-                JDBGeneral.CommandInfo cmd = new JDBGeneral.CommandInfo("insert into " + JDBGeneral.DbHelper._FN + ".dbo.his_lis_tm (yhid,tmh,sqdh,daid,sex,mkid,ksid,sqdmc,sqddm,sqrq,bbzl,xmmc,cjsj) values (@yhid,@tmh,@sqdh,@daid,@sex,@mkid,@ksid,@sqdmc,@sqddm,@sqrq,@bbzl,@xmmc,@cjsj)");
+                string tmh = JImportData.GetTableid(string.Empty);
+                CommandInfo cmd = new CommandInfo("insert into " + DbHelper._FN + ".dbo.his_lis_tm (yhid,tmh,sqdh,daid,sex,mkid,ksid,sqdmc,sqddm,sqrq,bbzl,xmmc,cjsj) values (@yhid,@tmh,@sqdh,@daid,@sex,@mkid,@ksid,@sqdmc,@sqddm,@sqrq,@bbzl,@xmmc,@cjsj)");
                 cmd.Parameters.Add("@yhid", czy.yhid);
                 cmd.Parameters.Add("@tmh", tmh);
                 cmd.Parameters.Add("@sqdh", sqdh);
@@ -88,14 +90,14 @@ namespace AppInterFace
                 cmd.Parameters.Add("@cjsj", DateTime.Now);
                 list.Add(cmd);
                 // 条码缓存到申请单明细，打印时直接读取
-                JDBGeneral.CommandInfo up = new JDBGeneral.CommandInfo("update " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_sqdmx set tmh=@tmh where yhid=@yhid and sqdh=@sqdh and bbzl=@bbzl and zt=0");
+                CommandInfo up = new CommandInfo("update " + DbHelper._FN + ".dbo.sj_fybj_sqdmx set tmh=@tmh where yhid=@yhid and sqdh=@sqdh and bbzl=@bbzl and zt=0");
                 up.Parameters.Add("@tmh", tmh);
                 up.Parameters.Add("@yhid", czy.yhid);
                 up.Parameters.Add("@sqdh", sqdh);
                 up.Parameters.Add("@bbzl", g.Key);
                 list.Add(up);
             }
-            JDBGeneral.DbHelper.ExecuteSqlTran(list);
+            DbHelper.ExecuteSqlTran(list);
         }
 
         /// <summary>
@@ -103,18 +105,18 @@ namespace AppInterFace
         /// </summary>
         public JObject BZ_IO_LOADLISTDATA(loginCzy czy, string sqdh)
         {
-            JDBGeneral.CommandInfo cmd = new JDBGeneral.CommandInfo("select ywsx,xmmc,jg,dw from " + JDBGeneral.DbHelper._FN + ".dbo.his_lis_jg where sqdh=@sqdh");
+            CommandInfo cmd = new CommandInfo("select ywsx,xmmc,jg,dw from " + DbHelper._FN + ".dbo.his_lis_jg where sqdh=@sqdh");
             cmd.Parameters.Add("@sqdh", sqdh);
-            System.Data.DataTable dt = JDBGeneral.DbHelper.Query(cmd).Tables[0];
+            DataTable dt = DbHelper.Query(cmd).Tables[0];
             if (dt.Rows.Count == 0)
             {
-                return JObject.Parse(JGeneral.JString.CallBackCode(JGeneral.StatusCode._400, "LIS中没有该申请单的检验结果", "data", ""));
+                return JObject.Parse(JString.CallBackCode(StatusCode._400, "LIS中没有该申请单的检验结果", "data", ""));
             }
 
             // 检验结果写入申请单所属登记的就诊记录
             sj_fybj_sqd sqd = dbll.bSjfybjsqd.GetModel(czy.yhid, sqdh);
             db.sj_lasc_scdj scdj = dbll.ScreeningRegistrationService.GetModel(czy.yhid, sqd.dybid);
-            System.Collections.ArrayList list = new System.Collections.ArrayList();
+            ArrayList list = new ArrayList();
             bool isAdd = false;
             LisResultRecord jzjl = new AppYcf.sj_fybj_jzjl(null, czy).jzjlSaveByLasc(scdj, czy.xm, czy.ryid, ref isAdd);
             if (isAdd)
@@ -122,10 +124,10 @@ namespace AppInterFace
                 list.Add(dbll.bSjfybjjzjl.AddSql(jzjl));
                 list.Add(dbll.bRzsjfybjjzjl.WrieteRzSql(jzjl, czy, "add", "两癌筛查新建就诊记录"));//日志记录
             }
-            foreach (System.Data.DataRow row in dt.Rows)
+            foreach (DataRow row in dt.Rows)
             {
                 // 同一项目重新读取时作废原结果
-                JDBGeneral.CommandInfo del = new JDBGeneral.CommandInfo("update " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl_hyjcmx set zt=1, last_modified=@last_modified where yhid=@yhid and jzid=@jzid and ywsx=@ywsx and zt=0");
+                CommandInfo del = new CommandInfo("update " + DbHelper._FN + ".dbo.sj_fybj_yzjl_hyjcmx set zt=1, last_modified=@last_modified where yhid=@yhid and jzid=@jzid and ywsx=@ywsx and zt=0");
                 del.Parameters.Add("@last_modified", DateTime.Now);
                 del.Parameters.Add("@yhid", jzjl.yhid);
                 del.Parameters.Add("@jzid", jzjl.jzid);
@@ -134,7 +136,7 @@ namespace AppInterFace
 
                 LisResultDetail mx = new LisResultDetail();
                 mx.yhid = jzjl.yhid;
-                mx.mxid = JDBGeneral.JImportData.GetTableid(czy.dwid);
+                mx.mxid = JImportData.GetTableid(czy.dwid);
                 mx.jzid = jzjl.jzid;
                 mx.dwid = jzjl.dwid;
                 mx.ywsx = row["ywsx"].ToString();
@@ -145,9 +147,9 @@ namespace AppInterFace
                 mx.last_modified = DateTime.Now;
                 list.Add(dbll.bSjfybjyzjlhyjcmx.AddSql(mx));
             }
-            JDBGeneral.DbHelper.ExecuteSqlTran(list);
+            DbHelper.ExecuteSqlTran(list);
 
-            return JObject.Parse(JGeneral.JString.CallBackCode(JGeneral.StatusCode._200, "检验结果读取成功", "data", ""));
+            return JObject.Parse(JString.CallBackCode(StatusCode._200, "检验结果读取成功", "data", ""));
         }
     }
 
