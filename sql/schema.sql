@@ -913,6 +913,249 @@ where g.zt = 0;
 
 -- ==== 统计 ====
 
+-- 统计用登记基础数据：有效登记 + 个人信息 + 团体（各统计视图、过程在此之上）
+create view lasc_fn.vw_lasc_tj_scdj as
+select s.yhid, s.djid, s.grid, s.scbh, p.xm, p.sfz_hm, p.csrq, timestampdiff(year, p.csrq, s.djrq) as nl, s.lxdh,
+  p.jtzz, p.jtzz_dqid, p.hkdz, p.hkdz_dqid, s.djjgid, s.djjgmc, s.djr, s.djrq, s.sclx, s.rylx, s.groupid, g.groupname,
+  ifnull(s.lasc_gja, 0) as lasc_gja, ifnull(s.lasc_rxa, 0) as lasc_rxa, ifnull(s.lasc_gja_finish, 0) as lasc_gja_finish,
+  ifnull(s.lasc_rxa_finish, 0) as lasc_rxa_finish, ifnull(s.lasc, 0) as lasc, s.lasc_process, s.lasc_rq, s.lasc_scdwid, s.lasc_scdwmc
+from lasc_fn.sj_lasc_scdj s
+join lasc_fn.sj_fybj_grxx p on p.yhid = s.yhid and p.grid = s.grid and p.zt = 0
+left join lasc_fn.sj_lasc_group g on g.yhid = s.yhid and g.groupid = s.groupid
+where s.zt = 0;
+
+-- 宫颈癌筛查台账：dqid 为登记机构所在地区
+create view lasc_fn.vw_lasc_gja_djtz as
+select row_number() over (order by b.djrq, b.scbh) as xh, b.*, d.dqid,
+  fk.lczd, fk.jcrq as fkjc_jcrq, hpv.hpv_jg, hpv.hpv_lx, hpv.hpv_fx, hpv.jc_next, hpv.jcrq as hpv_jcrq,
+  xb.qcfs, xb.bsfj, xb.tbs, xb.bgrq as gjxb_bgrq, rs.via, rs.vili, rs.jcrq as rsgc_jcrq,
+  ydj.jsjc, ydj.jcjg, ydj.zdjg, ydj.zzbl, ydj.jcrq as ydj_jcrq, bl.blzd, bl.zdrq as blzd_zdrq, zd.zdjl, zd.zdrq
+from lasc_fn.vw_lasc_tj_scdj b
+left join lasc_dm.dm_xtgl_dwdm d on d.yhid = b.yhid and d.dwid = b.djjgid
+left join lasc_fn.sj_lasc_gja_fkjc fk on fk.yhid = b.yhid and fk.djid = b.djid and fk.zt = 0
+left join lasc_fn.sj_lasc_gja_hpv hpv on hpv.yhid = b.yhid and hpv.djid = b.djid and hpv.zt = 0
+left join lasc_fn.sj_lasc_gja_gjxb xb on xb.yhid = b.yhid and xb.djid = b.djid and xb.zt = 0
+left join lasc_fn.sj_lasc_gja_rsgc rs on rs.yhid = b.yhid and rs.djid = b.djid and rs.zt = 0
+left join lasc_fn.sj_lasc_gja_ydj ydj on ydj.yhid = b.yhid and ydj.djid = b.djid and ydj.zt = 0
+left join lasc_fn.sj_lasc_gja_blzd bl on bl.yhid = b.yhid and bl.djid = b.djid and bl.zt = 0
+left join lasc_fn.sj_lasc_gja_zdjl zd on zd.yhid = b.yhid and zd.djid = b.djid and zd.zt = 0
+where b.lasc_gja = 1;
+
+-- 乳腺癌筛查台账
+create view lasc_fn.vw_lasc_rxa_sctz as
+select row_number() over (order by b.djrq, b.scbh) as xh, b.*, d.dqid,
+  cz.cbzd, cz.jc_next, cz.jcrq as rxcz_jcrq, cc.l_zkms_fj, cc.r_zkms_fj, cc.jcjg, cc.clyj as rxcc_clyj, cc.jcrq as rxcc_jcrq,
+  mb.l_fl, mb.r_fl, mb.clyj as rxmb_clyj, mb.bgrq as rxmb_bgrq, zd.zdjl, zd.bljc, zd.ctnm_fq, zd.ptnm_fq, zd.zlqk, zd.zdrq
+from lasc_fn.vw_lasc_tj_scdj b
+left join lasc_dm.dm_xtgl_dwdm d on d.yhid = b.yhid and d.dwid = b.djjgid
+left join lasc_fn.sj_lasc_rxa_rxcz cz on cz.yhid = b.yhid and cz.djid = b.djid and cz.zt = 0
+left join lasc_fn.sj_lasc_rxa_rxcc cc on cc.yhid = b.yhid and cc.djid = b.djid and cc.zt = 0
+left join lasc_fn.sj_lasc_rxa_rxmb mb on mb.yhid = b.yhid and mb.djid = b.djid and mb.zt = 0
+left join lasc_fn.sj_lasc_rxa_zdjl zd on zd.yhid = b.yhid and zd.djid = b.djid and zd.zt = 0
+where b.lasc_rxa = 1;
+
+-- 宫颈癌随访统计：每份登记一行，带最近一次随访；dqid 为随访机构所在地区
+-- （lascSftz 的 gjgxxbab 条件按 l_fl/r_fl 过滤，此二列取乳腺钼靶分类）
+create view lasc_fn.vw_lasc_gja_sftz as
+select row_number() over (order by b.djrq, b.scbh) as xh, b.*, d.dqid, bs.jws_gja_sc,
+  hpv.hpv_jg, hpv.jc_next, xb.qcfs, xb.bsfj, xb.tbs, mb.l_fl, mb.r_fl, rs.via, rs.vili,
+  ydj.jsjc, ydj.jcjg, ydj.zdjg, ydj.zzbl, bl.blzd, zd.zdjl,
+  sf.sfid, sf.sfrq, sf.sfjgid, sf.sfjgmc, sf.sfr, sf.sffs, sf.sfqk, sf.gja_jszl, sf.gja_jszl_ff, sf.gja_jszl_dwmc, sf.xcsfrq
+from lasc_fn.vw_lasc_tj_scdj b
+left join lasc_fn.sj_lasc_sfdj sf on sf.sfid = (select x.sfid from lasc_fn.sj_lasc_sfdj x
+        where x.yhid = b.yhid and x.djid = b.djid and x.zt = 0 order by x.sfrq desc limit 1)
+left join lasc_dm.dm_xtgl_dwdm d on d.yhid = b.yhid and d.dwid = sf.sfjgid
+left join lasc_fn.sj_lasc_bsxw bs on bs.yhid = b.yhid and bs.djid = b.djid and bs.zt = 0
+left join lasc_fn.sj_lasc_gja_hpv hpv on hpv.yhid = b.yhid and hpv.djid = b.djid and hpv.zt = 0
+left join lasc_fn.sj_lasc_gja_gjxb xb on xb.yhid = b.yhid and xb.djid = b.djid and xb.zt = 0
+left join lasc_fn.sj_lasc_rxa_rxmb mb on mb.yhid = b.yhid and mb.djid = b.djid and mb.zt = 0
+left join lasc_fn.sj_lasc_gja_rsgc rs on rs.yhid = b.yhid and rs.djid = b.djid and rs.zt = 0
+left join lasc_fn.sj_lasc_gja_ydj ydj on ydj.yhid = b.yhid and ydj.djid = b.djid and ydj.zt = 0
+left join lasc_fn.sj_lasc_gja_blzd bl on bl.yhid = b.yhid and bl.djid = b.djid and bl.zt = 0
+left join lasc_fn.sj_lasc_gja_zdjl zd on zd.yhid = b.yhid and zd.djid = b.djid and zd.zt = 0
+where b.lasc_gja = 1;
+
+-- 乳腺癌随访统计：每份登记一行，带最近一次随访；rxcc_fj 为彩超左/右分级，clyj 取钼靶（无则彩超）处理意见
+create view lasc_fn.vw_lasc_rxa_sftz as
+select row_number() over (order by b.djrq, b.scbh) as xh, b.*, d.dqid, bs.jws_rxa_sc,
+  if(cc.djid is null, null, concat_ws('/', cc.l_zkms_fj, cc.r_zkms_fj)) as rxcc_fj, cc.l_zkms_fj, cc.r_zkms_fj,
+  mb.l_fl, mb.r_fl, coalesce(mb.clyj, cc.clyj) as clyj, zd.zdjl, zd.bljc, zd.ctnm, zd.ptnm, zd.ctnm_fq, zd.ptnm_fq,
+  sf.sfid, sf.sfrq, sf.sfjgid, sf.sfjgmc, sf.sfr, sf.sffs, sf.sfqk, sf.rxa_jszl, sf.rxa_jszl_ff, sf.rxa_jszl_dwmc, sf.xcsfrq
+from lasc_fn.vw_lasc_tj_scdj b
+left join lasc_fn.sj_lasc_sfdj sf on sf.sfid = (select x.sfid from lasc_fn.sj_lasc_sfdj x
+        where x.yhid = b.yhid and x.djid = b.djid and x.zt = 0 order by x.sfrq desc limit 1)
+left join lasc_dm.dm_xtgl_dwdm d on d.yhid = b.yhid and d.dwid = sf.sfjgid
+left join lasc_fn.sj_lasc_bsxw bs on bs.yhid = b.yhid and bs.djid = b.djid and bs.zt = 0
+left join lasc_fn.sj_lasc_rxa_rxcc cc on cc.yhid = b.yhid and cc.djid = b.djid and cc.zt = 0
+left join lasc_fn.sj_lasc_rxa_rxmb mb on mb.yhid = b.yhid and mb.djid = b.djid and mb.zt = 0
+left join lasc_fn.sj_lasc_rxa_zdjl zd on zd.yhid = b.yhid and zd.djid = b.djid and zd.zt = 0
+where b.lasc_rxa = 1;
+
+-- 筛查完成情况：每份登记一行，各项检查已做为 1，异常（需进一步检查）为 1
+create view lasc_fn.vw_lasc_scqk as
+select row_number() over (order by b.djrq, b.scbh) as xh, b.*, d.dqid, if(b.lasc_rq is null, 0, 1) as sc,
+  if(fk.djid is null, 0, 1) as fkjc,
+  if(hpv.djid is null, 0, 1) as hpv, if(hpv.hpv_jg like '阳性%', 1, 0) as hpv_yx,
+  if(xb.djid is null, 0, 1) as gjxb, if(xb.tbs <> '未见上皮内病变细胞和恶性细胞' or xb.bsfj not in ('I级', 'IIA级'), 1, 0) as gjxb_yc,
+  if(rs.djid is null, 0, 1) as rsgc, if(rs.via = '异常或可疑癌(有白色反应)' or rs.vili = '异常或可疑癌(未被碘染色)', 1, 0) as rsgc_yc,
+  if(ydj.djid is null, 0, 1) as ydj, if(ydj.zdjg <> '未见异常', 1, 0) as ydj_yc,
+  if(bl.djid is null, 0, 1) as blzd, if(bl.blzd not in ('未见异常', '炎症'), 1, 0) as blzd_yc,
+  if(gzd.djid is null, 0, 1) as gja_zdjl,
+  if(cz.djid is null, 0, 1) as rxcz,
+  if(cc.djid is null, 0, 1) as rxcc, if(cc.l_zkms_fj in ('4级', '5级') or cc.r_zkms_fj in ('4级', '5级'), 1, 0) as rxcc_yc,
+  if(mb.djid is null, 0, 1) as rxmb, if(mb.l_fl in ('4类', '5类') or mb.r_fl in ('4类', '5类'), 1, 0) as rxmb_yc,
+  if(rzd.djid is null, 0, 1) as rxa_zdjl, if(rzd.zdjl not like '%未见异常%', 1, 0) as rxa_zdjl_yc,
+  if(exists (select 1 from lasc_fn.sj_lasc_sfdj x where x.yhid = b.yhid and x.djid = b.djid and x.zt = 0), 1, 0) as sf
+from lasc_fn.vw_lasc_tj_scdj b
+left join lasc_dm.dm_xtgl_dwdm d on d.yhid = b.yhid and d.dwid = b.djjgid
+left join lasc_fn.sj_lasc_gja_fkjc fk on fk.yhid = b.yhid and fk.djid = b.djid and fk.zt = 0
+left join lasc_fn.sj_lasc_gja_hpv hpv on hpv.yhid = b.yhid and hpv.djid = b.djid and hpv.zt = 0
+left join lasc_fn.sj_lasc_gja_gjxb xb on xb.yhid = b.yhid and xb.djid = b.djid and xb.zt = 0
+left join lasc_fn.sj_lasc_gja_rsgc rs on rs.yhid = b.yhid and rs.djid = b.djid and rs.zt = 0
+left join lasc_fn.sj_lasc_gja_ydj ydj on ydj.yhid = b.yhid and ydj.djid = b.djid and ydj.zt = 0
+left join lasc_fn.sj_lasc_gja_blzd bl on bl.yhid = b.yhid and bl.djid = b.djid and bl.zt = 0
+left join lasc_fn.sj_lasc_gja_zdjl gzd on gzd.yhid = b.yhid and gzd.djid = b.djid and gzd.zt = 0
+left join lasc_fn.sj_lasc_rxa_rxcz cz on cz.yhid = b.yhid and cz.djid = b.djid and cz.zt = 0
+left join lasc_fn.sj_lasc_rxa_rxcc cc on cc.yhid = b.yhid and cc.djid = b.djid and cc.zt = 0
+left join lasc_fn.sj_lasc_rxa_rxmb mb on mb.yhid = b.yhid and mb.djid = b.djid and mb.zt = 0
+left join lasc_fn.sj_lasc_rxa_zdjl rzd on rzd.yhid = b.yhid and rzd.djid = b.djid and rzd.zt = 0;
+
+delimiter //
+
+-- 统计分析：筛查完成情况按 tjlb 分组计数（dq 现住地区，dw 筛查单位，group 团体）
+-- type：gja 宫颈癌登记，rxa 乳腺癌登记，其他为全部；state：1 已完成，0 未完成，其他为全部
+-- 范围：筛查日期（未筛查取登记日期）在 RQ1..RQ2（含当天），筛查单位（未筛查取登记机构），现住地区，团体名称
+create procedure lasc_fn.proc_lasc_tjfx(p_yhid varchar(64), p_dqid varchar(64), p_dwid varchar(64), p_rq1 varchar(32), p_rq2 varchar(32),
+  p_type varchar(32), p_tjlb varchar(32), p_groupname varchar(200), p_state varchar(32))
+begin
+  -- 地区编码去掉末尾的零级（同 JString.ShorDqid；操作员地区未经缩短）
+  declare v_dq varchar(64) default case when length(p_dqid) <> 12 then p_dqid
+    when right(p_dqid, 10) = '0000000000' then left(p_dqid, 2) when right(p_dqid, 8) = '00000000' then left(p_dqid, 4)
+    when right(p_dqid, 6) = '000000' then left(p_dqid, 6) when right(p_dqid, 3) = '000' then left(p_dqid, 9) else p_dqid end;
+  select case p_tjlb when 'dw' then q.lasc_scdwid when 'group' then q.groupid else q.jtzz_dqid end as tjid,
+    case p_tjlb when 'dw' then max(q.lasc_scdwmc) when 'group' then max(q.groupname) else max(dq.dqmc) end as tjmc,
+    count(*) as djrs, sum(q.sc) as scrs,
+    sum(case p_type when 'gja' then q.lasc_gja_finish when 'rxa' then q.lasc_rxa_finish else q.lasc end) as wcrs,
+    sum(q.fkjc) as fkjc, sum(q.hpv) as hpv, sum(q.hpv_yx) as hpv_yx, sum(q.gjxb) as gjxb, sum(q.gjxb_yc) as gjxb_yc,
+    sum(q.rsgc) as rsgc, sum(q.rsgc_yc) as rsgc_yc, sum(q.ydj) as ydj, sum(q.ydj_yc) as ydj_yc,
+    sum(q.blzd) as blzd, sum(q.blzd_yc) as blzd_yc, sum(q.gja_zdjl) as gja_zdjl,
+    sum(q.rxcz) as rxcz, sum(q.rxcc) as rxcc, sum(q.rxcc_yc) as rxcc_yc, sum(q.rxmb) as rxmb, sum(q.rxmb_yc) as rxmb_yc,
+    sum(q.rxa_zdjl) as rxa_zdjl, sum(q.rxa_zdjl_yc) as rxa_zdjl_yc, sum(q.sf) as sf
+  from lasc_fn.vw_lasc_scqk q
+  left join lasc_dm.dm_xtgl_xzdq dq on dq.yhid = q.yhid and dq.dqid = q.jtzz_dqid
+  where q.yhid = p_yhid and q.jtzz_dqid like concat(v_dq, '%')
+    and (p_dwid = '' or ifnull(q.lasc_scdwid, q.djjgid) = p_dwid)
+    and (p_groupname = '' or q.groupname like concat('%', p_groupname, '%'))
+    and ifnull(q.lasc_rq, q.djrq) >= p_rq1 and ifnull(q.lasc_rq, q.djrq) < date_add(p_rq2, interval 1 day)
+    and (p_type not in ('gja', 'rxa') or (p_type = 'gja' and q.lasc_gja = 1) or (p_type = 'rxa' and q.lasc_rxa = 1))
+    and (p_state not in ('0', '1') or (case p_type when 'gja' then q.lasc_gja_finish when 'rxa' then q.lasc_rxa_finish else q.lasc end) = p_state)
+  group by tjid
+  order by tjid;
+end //
+
+-- 统计分析明细：统计范围同 proc_lasc_tjfx，tjlb 为计数列名，列出该数所计的人
+create procedure lasc_fn.proc_lasc_tjfx_grxx(p_yhid varchar(64), p_dqid varchar(64), p_dwid varchar(64), p_rq1 varchar(32), p_rq2 varchar(32),
+  p_type varchar(32), p_tjlb varchar(32), p_groupname varchar(200))
+begin
+  -- 地区编码去掉末尾的零级（同 JString.ShorDqid；操作员地区未经缩短）
+  declare v_dq varchar(64) default case when length(p_dqid) <> 12 then p_dqid
+    when right(p_dqid, 10) = '0000000000' then left(p_dqid, 2) when right(p_dqid, 8) = '00000000' then left(p_dqid, 4)
+    when right(p_dqid, 6) = '000000' then left(p_dqid, 6) when right(p_dqid, 3) = '000' then left(p_dqid, 9) else p_dqid end;
+  select q.* from lasc_fn.vw_lasc_scqk q
+  where q.yhid = p_yhid and q.jtzz_dqid like concat(v_dq, '%')
+    and (p_dwid = '' or ifnull(q.lasc_scdwid, q.djjgid) = p_dwid)
+    and (p_groupname = '' or q.groupname like concat('%', p_groupname, '%'))
+    and ifnull(q.lasc_rq, q.djrq) >= p_rq1 and ifnull(q.lasc_rq, q.djrq) < date_add(p_rq2, interval 1 day)
+    and (p_type not in ('gja', 'rxa') or (p_type = 'gja' and q.lasc_gja = 1) or (p_type = 'rxa' and q.lasc_rxa = 1))
+    and 1 = case p_tjlb when 'djrs' then 1 when 'scrs' then q.sc
+      when 'wcrs' then (case p_type when 'gja' then q.lasc_gja_finish when 'rxa' then q.lasc_rxa_finish else q.lasc end)
+      when 'fkjc' then q.fkjc when 'hpv' then q.hpv when 'hpv_yx' then q.hpv_yx when 'gjxb' then q.gjxb when 'gjxb_yc' then q.gjxb_yc
+      when 'rsgc' then q.rsgc when 'rsgc_yc' then q.rsgc_yc when 'ydj' then q.ydj when 'ydj_yc' then q.ydj_yc
+      when 'blzd' then q.blzd when 'blzd_yc' then q.blzd_yc when 'gja_zdjl' then q.gja_zdjl
+      when 'rxcz' then q.rxcz when 'rxcc' then q.rxcc when 'rxcc_yc' then q.rxcc_yc when 'rxmb' then q.rxmb when 'rxmb_yc' then q.rxmb_yc
+      when 'rxa_zdjl' then q.rxa_zdjl when 'rxa_zdjl_yc' then q.rxa_zdjl_yc when 'sf' then q.sf else 0 end
+  order by q.xh;
+end //
+
+-- 门诊中心首页（dqid 为操作员辖区前缀，RQ2 已加一天，ryid 为操作员人员）
+-- datatatol：登记数、乳腺癌/宫颈癌待完成数（登记日期）；linechart：按筛查月份的阳性数与各结果人数；
+-- tzxxdata：给操作员的提醒（type tips）与其他通知；其他：待完成的登记名单
+create procedure lasc_fn.proc_lasc_mzzx(p_type varchar(32), p_dqid varchar(64), p_rq1 varchar(32), p_rq2 varchar(32), p_ryid varchar(64))
+begin
+  if p_type = 'datatatol' then
+    select count(*) as djwc, ifnull(sum(if(b.lasc_rxa = 1 and b.lasc_rxa_finish = 0, 1, 0)), 0) as rxa_dwc,
+      ifnull(sum(if(b.lasc_gja = 1 and b.lasc_gja_finish = 0, 1, 0)), 0) as gja_dwc
+    from lasc_fn.vw_lasc_tj_scdj b
+    where b.jtzz_dqid like concat(p_dqid, '%') and (p_rq1 = '' or b.djrq >= p_rq1) and (p_rq2 = '' or b.djrq < p_rq2);
+  elseif p_type = 'linechart' then
+    select month(min(b.lasc_rq)) as yf, count(*) as sczs,
+      sum(if(cc.l_zkms_fj in ('4级', '5级') or cc.r_zkms_fj in ('4级', '5级') or mb.l_fl in ('4类', '5类') or mb.r_fl in ('4类', '5类'), 1, 0)) as rxa_yxs,
+      sum(if(hpv.hpv_jg like '阳性%', 1, 0)) as hpv_yxs,
+      sum(if(xb.tbs <> '未见上皮内病变细胞和恶性细胞', 1, 0)) as tct_yxs,
+      sum(if(rs.via = '异常或可疑癌(有白色反应)' or rs.vili = '异常或可疑癌(未被碘染色)', 1, 0)) as rsgc_yx,
+      sum(if(bl.blzd not in ('未见异常', '炎症'), 1, 0)) as blzd_yxs,
+      sum(if(rzd.zdjl like '%未见异常%', 1, 0)) as rxa_zcs,
+      sum(if(rzd.zdjl like '%乳腺增生%', 1, 0)) as rxa_rxzs,
+      sum(if(rzd.zdjl like '%乳腺纤维腺瘤%', 1, 0)) as rxa_rxxwxl,
+      sum(if(rzd.zdjl like '%乳腺炎%', 1, 0)) as rxa_rxy,
+      sum(if(rzd.zdjl like '%乳腺导管内乳头状瘤%', 1, 0)) as rxa_rxdgnrtzl,
+      sum(if(rzd.zdjl like '%其他乳腺疾病%', 1, 0)) as rxa_qtrxjb,
+      sum(if(rzd.zdjl like '%导管不典型增生%', 1, 0)) as rxa_dgbdxzs,
+      sum(if(rzd.zdjl like '%小叶不典型增生%', 1, 0)) as rxa_xybdxzs,
+      sum(if(rzd.zdjl like '%小叶原位癌%', 1, 0)) as rxa_xyywa,
+      sum(if(rzd.zdjl like '%导管原位癌%', 1, 0)) as rxa_dgywa,
+      sum(if(rzd.zdjl like '%浸润性导管癌%', 1, 0)) as rxa_jrxdga,
+      sum(if(rzd.zdjl like '%浸润性小叶癌%', 1, 0)) as rxa_jrxxya,
+      sum(if(rzd.zdjl like '%其他类型癌%', 1, 0)) as rxa_qtlxa,
+      sum(if(hpv.hpv_jg like '阴性%', 1, 0)) as hpv_yinxs,
+      sum(if(hpv.hpv_jg like '阳性%' and ifnull(hpv.hpv_fx, '') = '', 1, 0)) as hpv_wfxs,
+      sum(if(hpv.hpv_jg like '阳性%' and hpv.hpv_fx like '%16%', 1, 0)) as hpv_yax_16s,
+      sum(if(hpv.hpv_jg like '阳性%' and hpv.hpv_fx like '%18%', 1, 0)) as hpv_yax_18s,
+      sum(if(hpv.hpv_jg like '阳性%' and hpv.hpv_fx like '%31%', 1, 0)) as hpv_yax_31s,
+      sum(if(hpv.hpv_jg like '阳性%' and hpv.hpv_fx like '%33%', 1, 0)) as hpv_yax_33s,
+      sum(if(hpv.hpv_jg like '阳性%' and hpv.hpv_fx like '%35%', 1, 0)) as hpv_yax_35s,
+      sum(if(hpv.hpv_jg like '阳性%' and hpv.hpv_fx like '%45%', 1, 0)) as hpv_yax_45s,
+      sum(if(hpv.hpv_jg like '阳性%' and hpv.hpv_fx like '%52%', 1, 0)) as hpv_yax_52s,
+      sum(if(hpv.hpv_jg like '阳性%' and hpv.hpv_fx like '%58%', 1, 0)) as hpv_yax_58s,
+      sum(if(hpv.hpv_jg like '阳性%' and hpv.hpv_fx like '%59%', 1, 0)) as hpv_yax_59s,
+      sum(if(hpv.hpv_jg like '阳性%' and hpv.hpv_fx like '%68%', 1, 0)) as hpv_yax_68s,
+      sum(if(hpv.hpv_jg like '阳性%' and hpv.hpv_fx like '%73%', 1, 0)) as hpv_yax_73s,
+      sum(if(hpv.hpv_jg like '阳性%' and hpv.hpv_fx like '%82%', 1, 0)) as hpv_yax_82s,
+      sum(if(xb.tbs like '%未见上皮内病变细胞和恶性细胞%', 1, 0)) as tct_zcs,
+      sum(if(xb.tbs like '%ASC-US%', 1, 0)) as tct_ascuss,
+      sum(if(xb.tbs like '%ASC-H%', 1, 0)) as tct_aschs,
+      sum(if(xb.tbs like '%LSIL%', 1, 0)) as tct_lsils,
+      sum(if(xb.tbs like '%HSIL%', 1, 0)) as tct_hsils,
+      sum(if(xb.tbs like '%SCC%', 1, 0)) as tct_sccs,
+      sum(if(xb.tbs like '%AGC%', 1, 0)) as tct_agcs,
+      sum(if(xb.tbs like '%不典型宫颈管腺细胞倾向癌变%', 1, 0)) as tct_abs,
+      sum(if(xb.tbs like '%宫颈管原位癌%', 1, 0)) as tct_gjgywas,
+      sum(if(xb.tbs like '%腺癌%', 1, 0)) as tct_xas
+    from lasc_fn.vw_lasc_tj_scdj b
+    left join lasc_fn.sj_lasc_gja_hpv hpv on hpv.yhid = b.yhid and hpv.djid = b.djid and hpv.zt = 0
+    left join lasc_fn.sj_lasc_gja_gjxb xb on xb.yhid = b.yhid and xb.djid = b.djid and xb.zt = 0
+    left join lasc_fn.sj_lasc_gja_rsgc rs on rs.yhid = b.yhid and rs.djid = b.djid and rs.zt = 0
+    left join lasc_fn.sj_lasc_gja_blzd bl on bl.yhid = b.yhid and bl.djid = b.djid and bl.zt = 0
+    left join lasc_fn.sj_lasc_rxa_rxcc cc on cc.yhid = b.yhid and cc.djid = b.djid and cc.zt = 0
+    left join lasc_fn.sj_lasc_rxa_rxmb mb on mb.yhid = b.yhid and mb.djid = b.djid and mb.zt = 0
+    left join lasc_fn.sj_lasc_rxa_zdjl rzd on rzd.yhid = b.yhid and rzd.djid = b.djid and rzd.zt = 0
+    where b.lasc_rq is not null and b.jtzz_dqid like concat(p_dqid, '%')
+      and (p_rq1 = '' or b.lasc_rq >= p_rq1) and (p_rq2 = '' or b.lasc_rq < p_rq2)
+    group by date_format(b.lasc_rq, '%Y%m')
+    order by date_format(b.lasc_rq, '%Y%m');
+  elseif p_type = 'tzxxdata' then
+    -- 两癌消息表尚未建立，消息取 tips 以外的通知
+    select * from lasc_fn.sj_fybj_tzxx where jsrid = p_ryid and type = 'tips' and zt = 0 order by fsrq desc;
+    select * from lasc_fn.sj_fybj_tzxx where jsrid = p_ryid and ifnull(type, '') <> 'tips' and zt = 0 order by fsrq desc;
+  else
+    select b.* from lasc_fn.vw_lasc_tj_scdj b
+    where b.lasc = 0 and b.jtzz_dqid like concat(p_dqid, '%') and (p_rq1 = '' or b.djrq >= p_rq1) and (p_rq2 = '' or b.djrq < p_rq2)
+    order by b.djrq;
+  end if;
+end //
+
+delimiter ;
+
 -- ==== 统计 end ====
 
 -- ==== 检验申请单 ====
