@@ -2855,7 +2855,7 @@ namespace AppLasc
                         bool gjayc = Convert.ToBoolean(requst["gjayc"]);
                         if (gjayc)
                         {
-                            sb.Append(" and (hpv_jg like '阳性%' or tbs<>'未见上皮内病变细胞和恶性细胞' or bsfj<>'I级' or bsfj<>'IIA级' or via = '异常或可疑癌(有白色反应)' or vili = '异常或可疑癌(未被碘染色)' or zdjg<>'未见异常'  or blzd<>'未见异常' or blzd<>'炎症' or blzd<>'低级别病变(原CINI)')");
+                            sb.Append(" and (hpv_jg like '阳性%' or tbs<>'未见上皮内病变细胞和恶性细胞' or bsfj not in ('I级','IIA级') or via = '异常或可疑癌(有白色反应)' or vili = '异常或可疑癌(未被碘染色)' or zdjg<>'未见异常'  or blzd not in ('未见异常','炎症','低级别病变(原CINI)'))");
                         }
                     }
 
