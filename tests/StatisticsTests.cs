@@ -194,9 +194,9 @@ namespace AppLasc.Tests
             Assert.DoesNotContain("统64甲", rxaWc);
         }
 
-        private JObject Mzzx(string type, string czyid = "czy001")
+        private JObject Mzzx(string type, string czyid = "czy001", params string[] fields)
         {
-            JObject r = f.CallAs(czyid, "sj_lasc_scdj", "mzzxDataLoad", "type=" + type);
+            JObject r = f.CallAs(czyid, "sj_lasc_scdj", "mzzxDataLoad", fields.Concat(new[] { "type=" + type }).ToArray());
             Assert.True("数据获取成功" == (string)r["message"], type + ": " + r["message"]);
             return (JObject)r["data"];
         }
@@ -213,6 +213,8 @@ namespace AppLasc.Tests
             TwoWomen("65");
             JObject tol1 = Mzzx("datatatol"), line1 = Mzzx("linechart");
             Assert.Equal(new[] { 2, 1, 1 }, new[] { "djwc", "rxa_dwc", "gja_dwc" }.Select(k => (int)tol1[k] - (int)tol0[k]).ToArray());
+            Assert.Equal(0, (int)Mzzx("datatatol", "czy001", "rq1=" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd"))["djwc"]);
+            Assert.Equal((int)tol1["djwc"], (int)Mzzx("datatatol", "czy001", "rq1=2000-01-01", "rq2=" + DateTime.Today.ToString("yyyy-MM-dd"))["djwc"]);
             var items = new[] { new[] { "linedata", "name", "筛查人数", "2" }, new[] { "linedata", "name", "HPV阳性", "1" }, new[] { "linedata", "name", "TCT阳性", "1" },
                 new[] { "linedata", "name", "VIA/VILI阳性", "1" }, new[] { "linedata", "name", "病理诊断阳性", "1" }, new[] { "linedata", "name", "乳腺筛查阳性", "1" },
                 new[] { "pieone", "item", "未见异常", "1" }, new[] { "pieone", "item", "浸润性导管癌", "0" }, new[] { "pietwo", "item", "HPV阴性", "1" },
