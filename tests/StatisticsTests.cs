@@ -27,8 +27,8 @@ namespace AppLasc.Tests
             Assert.True("数据提交成功" == (string)r["message"], fun + " " + fields[0] + ": " + r["message"]);
         }
 
-        // 登记在石牌街道（石牌街道团体），不占五山街道的筛查编号；lasc_process 送空串（为 null 时宫颈癌各项保存出错）
-        private static readonly string[] Address = { "jtzz_dqid=440106002000", "hkdz_dqid=440106002000", "lasc_process=" };
+        // 登记在石牌街道（石牌街道团体），不占五山街道的筛查编号
+        private static readonly string[] Address = { "jtzz_dqid=440106002000", "hkdz_dqid=440106002000" };
 
         /// <summary>
         /// 经各作业登记两位妇女（身份证号含 "44010619800520" + code）：
@@ -226,12 +226,16 @@ namespace AppLasc.Tests
             }
             Assert.Equal(new[] { "统65甲", "统65乙" }, Mzzx("dsclb")["rows"].Select(x => (string)x["xm"]).Where(x => x.StartsWith("统65")).ToArray());
 
-            // 通知表的写入（bSjfybjtzxx.tzxxSave）不在本分支，这里直接写入操作员王丽（ry003）的一条提醒和一条其他通知
-            f.Scalar("insert into lasc_fn.sj_fybj_tzxx (yhid,tzid,jsrid,type,title,fsrq,zt) values ('1001','tz6501','ry003','tips','转介提醒',now(),0),"
-                + "('1001','tz6502','ry003','msg','筛查结果',now(),0),('1001','tz6503','ry003','tips','已删提醒',now(),1)");
-            JObject tz = Mzzx("tzxxdata", "czy003");
-            Assert.Equal(new[] { "转介提醒" }, tz["tipsdata"].Select(x => (string)x["title"]).ToArray());
-            Assert.Equal(new[] { "筛查结果" }, tz["msgdata"].Select(x => (string)x["title"]).ToArray());
+            // 转介到社区卫生服务中心，接收人李芳（ry002，操作员 czy002）得到提醒；其他类型的通知来自其他系统，直接写入一条
+            JObject bing = f.Register("统65丙", "440106198005206523", Address);
+            JObject zz = f.Call("sj_lasc_scdj", "lascZzSave", "djid=" + (string)bing["djid"], "grid=" + (string)bing["grid"], "bqzd=乳腺肿块",
+                "zjrq=" + Yesterday, "zjysid=ry001", "zjlxrid=ry001", "zjlxdh=020-80000001", "zrdwid=dw002");
+            Assert.Equal("数据提交成功", (string)zz["message"]);
+            f.Scalar("insert into lasc_fn.sj_fybj_tzxx (yhid,tzid,jsrid,type,title,fsrq,zt) values ('1001','tz6502','ry002','msg','筛查结果65',now(),0)");
+            JObject tz = Mzzx("tzxxdata", "czy002");
+            Assert.Contains(tz["tipsdata"], x => (string)x["title"] == "两癌筛查转介提醒" && ((string)x["content"]).StartsWith("统65丙"));
+            Assert.DoesNotContain(tz["tipsdata"], x => (string)x["title"] == "筛查结果65");
+            Assert.Equal(new[] { "筛查结果65" }, tz["msgdata"].Select(x => (string)x["title"]).ToArray());
         }
     }
 }
