@@ -1023,16 +1023,13 @@ where zz.zt = 0;
 
 -- ==== 统计 ====
 
--- 统计用登记基础数据：有效登记 + 个人信息 + 团体（各统计视图、过程在此之上）
+-- 统计用登记基础数据：取自 vw_lasc_scdj，筛查标志空值为 0（各统计视图、过程在此之上）
 create view lasc_fn.vw_lasc_tj_scdj as
-select s.yhid, s.djid, s.grid, s.scbh, p.xm, p.sfz_hm, p.csrq, timestampdiff(year, p.csrq, s.djrq) as nl, s.lxdh,
-  p.jtzz, p.jtzz_dqid, p.hkdz, p.hkdz_dqid, s.djjgid, s.djjgmc, s.djr, s.djrq, s.sclx, s.rylx, s.groupid, g.groupname,
-  ifnull(s.lasc_gja, 0) as lasc_gja, ifnull(s.lasc_rxa, 0) as lasc_rxa, ifnull(s.lasc_gja_finish, 0) as lasc_gja_finish,
-  ifnull(s.lasc_rxa_finish, 0) as lasc_rxa_finish, ifnull(s.lasc, 0) as lasc, s.lasc_process, s.lasc_rq, s.lasc_scdwid, s.lasc_scdwmc
-from lasc_fn.sj_lasc_scdj s
-join lasc_fn.sj_fybj_grxx p on p.yhid = s.yhid and p.grid = s.grid and p.zt = 0
-left join lasc_fn.sj_lasc_group g on g.yhid = s.yhid and g.groupid = s.groupid
-where s.zt = 0;
+select yhid, djid, grid, scbh, xm, sfz_hm, csrq, nl, lxdh,
+  jtzz, jtzz_dqid, hkdz, hkdz_dqid, djjgid, djjgmc, djr, djrq, sclx, rylx, groupid, groupname,
+  ifnull(lasc_gja, 0) as lasc_gja, ifnull(lasc_rxa, 0) as lasc_rxa, ifnull(lasc_gja_finish, 0) as lasc_gja_finish,
+  ifnull(lasc_rxa_finish, 0) as lasc_rxa_finish, ifnull(lasc, 0) as lasc, lasc_process, lasc_rq, lasc_scdwid, lasc_scdwmc
+from lasc_fn.vw_lasc_scdj;
 
 -- 宫颈癌筛查台账：dqid 为登记机构所在地区
 create view lasc_fn.vw_lasc_gja_djtz as
@@ -1072,8 +1069,8 @@ select row_number() over (order by b.djrq, b.scbh) as xh, b.*, d.dqid, bs.jws_gj
   ydj.jsjc, ydj.jcjg, ydj.zdjg, ydj.zzbl, bl.blzd, zd.zdjl,
   sf.sfid, sf.sfrq, sf.sfjgid, sf.sfjgmc, sf.sfr, sf.sffs, sf.sfqk, sf.gja_jszl, sf.gja_jszl_ff, sf.gja_jszl_dwmc, sf.xcsfrq
 from lasc_fn.vw_lasc_tj_scdj b
-left join lasc_fn.sj_lasc_sfdj sf on sf.sfid = (select x.sfid from lasc_fn.sj_lasc_sfdj x
-        where x.yhid = b.yhid and x.djid = b.djid and x.zt = 0 order by x.sfrq desc limit 1)
+left join lasc_fn.vw_lasc_scdj_sf l on l.yhid = b.yhid and l.djid = b.djid
+left join lasc_fn.sj_lasc_sfdj sf on sf.yhid = b.yhid and sf.sfid = l.sfid
 left join lasc_dm.dm_xtgl_dwdm d on d.yhid = b.yhid and d.dwid = sf.sfjgid
 left join lasc_fn.sj_lasc_bsxw bs on bs.yhid = b.yhid and bs.djid = b.djid and bs.zt = 0
 left join lasc_fn.sj_lasc_gja_hpv hpv on hpv.yhid = b.yhid and hpv.djid = b.djid and hpv.zt = 0
@@ -1092,8 +1089,8 @@ select row_number() over (order by b.djrq, b.scbh) as xh, b.*, d.dqid, bs.jws_rx
   mb.l_fl, mb.r_fl, coalesce(mb.clyj, cc.clyj) as clyj, zd.zdjl, zd.bljc, zd.ctnm, zd.ptnm, zd.ctnm_fq, zd.ptnm_fq,
   sf.sfid, sf.sfrq, sf.sfjgid, sf.sfjgmc, sf.sfr, sf.sffs, sf.sfqk, sf.rxa_jszl, sf.rxa_jszl_ff, sf.rxa_jszl_dwmc, sf.xcsfrq
 from lasc_fn.vw_lasc_tj_scdj b
-left join lasc_fn.sj_lasc_sfdj sf on sf.sfid = (select x.sfid from lasc_fn.sj_lasc_sfdj x
-        where x.yhid = b.yhid and x.djid = b.djid and x.zt = 0 order by x.sfrq desc limit 1)
+left join lasc_fn.vw_lasc_scdj_sf l on l.yhid = b.yhid and l.djid = b.djid
+left join lasc_fn.sj_lasc_sfdj sf on sf.yhid = b.yhid and sf.sfid = l.sfid
 left join lasc_dm.dm_xtgl_dwdm d on d.yhid = b.yhid and d.dwid = sf.sfjgid
 left join lasc_fn.sj_lasc_bsxw bs on bs.yhid = b.yhid and bs.djid = b.djid and bs.zt = 0
 left join lasc_fn.sj_lasc_rxa_rxcc cc on cc.yhid = b.yhid and cc.djid = b.djid and cc.zt = 0
