@@ -10,8 +10,7 @@ create table lasc_dm.dm_xtgl_czy (
   ksid varchar(64),
   ksmc text,
   ryid varchar(64),
-  xm text,
-  key ix_dm_xtgl_czy (yhid,czyid)
+  xm text
 );
 
 create table lasc_dm.dm_xtgl_dwdm (
@@ -22,8 +21,7 @@ create table lasc_dm.dm_xtgl_dwdm (
   lxdh text,
   mc text,
   xzjb int,
-  zt tinyint unsigned,
-  key ix_dm_xtgl_dwdm (yhid,dwid)
+  zt tinyint unsigned
 );
 
 create table lasc_dm.dm_xtgl_dwdm_bmks (
@@ -32,8 +30,7 @@ create table lasc_dm.dm_xtgl_dwdm_bmks (
   dwid varchar(64),
   last_modified datetime,
   mc text,
-  zt tinyint unsigned,
-  key ix_dm_xtgl_dwdm_bmks (yhid,ksid,dwid)
+  zt tinyint unsigned
 );
 
 create table lasc_dm.dm_xtgl_fybj_sqd (
@@ -46,8 +43,7 @@ create table lasc_dm.dm_xtgl_fybj_sqd (
   mkid varchar(64),
   sqddm text,
   sqdmc text,
-  zt tinyint unsigned,
-  key ix_dm_xtgl_fybj_sqd (yhid,sqdid)
+  zt tinyint unsigned
 );
 
 create table lasc_dm.dm_xtgl_lasc_rws (
@@ -70,8 +66,7 @@ create table lasc_dm.dm_xtgl_lasc_rws (
   rwmc text,
   rwzs bigint,
   wczs int,
-  zt tinyint unsigned,
-  key ix_dm_xtgl_lasc_rws (yhid,rwid)
+  zt tinyint unsigned
 );
 
 create table lasc_dm.dm_xtgl_lasc_rws_mx (
@@ -81,8 +76,7 @@ create table lasc_dm.dm_xtgl_lasc_rws_mx (
   rws int,
   wcs int,
   zt tinyint unsigned,
-  last_modified datetime,
-  key ix_dm_xtgl_lasc_rws_mx (yhid,rwid,dqid)
+  last_modified datetime
 );
 
 create table lasc_dm.dm_xtgl_rydm (
@@ -92,8 +86,7 @@ create table lasc_dm.dm_xtgl_rydm (
   last_modified datetime,
   lxdh text,
   xm text,
-  zt tinyint unsigned,
-  key ix_dm_xtgl_rydm (yhid,ryid)
+  zt tinyint unsigned
 );
 
 create table lasc_dm.dm_xtgl_sjzdxm (
@@ -103,8 +96,7 @@ create table lasc_dm.dm_xtgl_sjzdxm (
   mc text,
   xh int,
   zdlbid varchar(64),
-  zt tinyint unsigned,
-  key ix_dm_xtgl_sjzdxm (yhid,xmid)
+  zt tinyint unsigned
 );
 
 create table lasc_dm.dm_xtgl_xzdq (
@@ -120,8 +112,7 @@ create table lasc_dm.dm_xtgl_xzdq (
   xian text,
   xiang text,
   xzjb int,
-  zt tinyint unsigned,
-  key ix_dm_xtgl_xzdq (yhid,dqid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_fybj_grxx (
@@ -153,8 +144,7 @@ create table lasc_fn.sj_fybj_grxx (
   yjs_tj text,
   yjs_xk text,
   yjs_zq text,
-  zt tinyint unsigned,
-  key ix_sj_fybj_grxx (yhid,grid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_fybj_jzjl (
@@ -171,8 +161,7 @@ create table lasc_fn.sj_fybj_jzjl (
   last_modified datetime,
   ys text,
   ysid varchar(64),
-  zt tinyint unsigned,
-  key ix_sj_fybj_jzjl (yhid,jzid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_fybj_sqd (
@@ -190,8 +179,7 @@ create table lasc_fn.sj_fybj_sqd (
   sqdlx text,
   sqdmc text,
   sqrq datetime,
-  zt tinyint unsigned,
-  key ix_sj_fybj_sqd (yhid,sqdh)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_fybj_tzxx (
@@ -210,8 +198,7 @@ create table lasc_fn.sj_fybj_tzxx (
   title text,
   type text,
   ydbz tinyint(1),
-  zt tinyint unsigned,
-  key ix_sj_fybj_tzxx (yhid,tzid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_fybj_yzjl_hyjcmx (
@@ -224,8 +211,7 @@ create table lasc_fn.sj_fybj_yzjl_hyjcmx (
   last_modified datetime,
   xmmc text,
   ywsx text,
-  zt tinyint unsigned,
-  key ix_sj_fybj_yzjl_hyjcmx (yhid,mxid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_fybj_yzjl_yxjc (
@@ -236,8 +222,7 @@ create table lasc_fn.sj_fybj_yzjl_yxjc (
   last_modified datetime,
   yxjl text,
   yxlr text,
-  zt tinyint unsigned,
-  key ix_sj_fybj_yzjl_yxjc (yhid,yxid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_bsxw (
@@ -296,8 +281,7 @@ create table lasc_fn.sj_lasc_bsxw (
   xwrid varchar(64),
   xwrq datetime,
   yjs_mcyj datetime,
-  zt tinyint unsigned,
-  key ix_sj_lasc_bsxw (yhid,djid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_gja_bbjl (
@@ -311,8 +295,7 @@ create table lasc_fn.sj_lasc_gja_bbjl (
   repidea text,
   seeinfo text,
   xtbh text,
-  zt tinyint unsigned,
-  key ix_sj_lasc_gja_bbjl (yhid,djid,bblx,bbbh)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_gja_blzd (
@@ -327,8 +310,7 @@ create table lasc_fn.sj_lasc_gja_blzd (
   zdr text,
   zdrid varchar(64),
   zdrq datetime,
-  zt tinyint unsigned,
-  key ix_sj_lasc_gja_blzd (yhid,djid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_gja_fkjc (
@@ -371,8 +353,7 @@ create table lasc_fn.sj_lasc_gja_fkjc (
   zg_zw_xz text,
   zgj text,
   zgj_sm text,
-  zt tinyint unsigned,
-  key ix_sj_lasc_gja_fkjc (yhid,djid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_gja_gjxb (
@@ -390,8 +371,7 @@ create table lasc_fn.sj_lasc_gja_gjxb (
   qcfs text,
   tbs text,
   ydj text,
-  zt tinyint unsigned,
-  key ix_sj_lasc_gja_gjxb (yhid,djid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_gja_hpv (
@@ -410,8 +390,7 @@ create table lasc_fn.sj_lasc_gja_hpv (
   jcrid varchar(64),
   jcrq datetime,
   last_modified datetime,
-  zt tinyint unsigned,
-  key ix_sj_lasc_gja_hpv (yhid,djid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_gja_rsgc (
@@ -435,8 +414,7 @@ create table lasc_fn.sj_lasc_gja_rsgc (
   vili_3 text,
   vili_4 text,
   ydj text,
-  zt tinyint unsigned,
-  key ix_sj_lasc_gja_rsgc (yhid,djid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_gja_ydj (
@@ -457,8 +435,7 @@ create table lasc_fn.sj_lasc_gja_ydj (
   zdjg text,
   zdjg_sm text,
   zt tinyint unsigned,
-  zzbl text,
-  key ix_sj_lasc_gja_ydj (yhid,djid)
+  zzbl text
 );
 
 create table lasc_fn.sj_lasc_gja_zdjl (
@@ -474,8 +451,7 @@ create table lasc_fn.sj_lasc_gja_zdjl (
   zdr text,
   zdrid varchar(64),
   zdrq datetime,
-  zt tinyint unsigned,
-  key ix_sj_lasc_gja_zdjl (yhid,djid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_group (
@@ -486,8 +462,7 @@ create table lasc_fn.sj_lasc_group (
   groupname text,
   last_modified datetime,
   nf int,
-  zt tinyint unsigned,
-  key ix_sj_lasc_group (yhid,groupid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_rxa_rxcc (
@@ -549,8 +524,7 @@ create table lasc_fn.sj_lasc_rxa_rxcc (
   r_zkms_zk_xz text,
   r_zkms_zk_zwzz text,
   r_zksm_zk_sz_jl decimal(18,2),
-  zt tinyint unsigned,
-  key ix_sj_lasc_rxa_rxcc (yhid,djid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_rxa_rxcz (
@@ -596,8 +570,7 @@ create table lasc_fn.sj_lasc_rxa_rxcz (
   r_zk_hdd text,
   r_zk_xz text,
   r_zk_yd text,
-  zt tinyint unsigned,
-  key ix_sj_lasc_rxa_rxcz (yhid,djid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_rxa_rxmb (
@@ -631,8 +604,7 @@ create table lasc_fn.sj_lasc_rxa_rxmb (
   r_zk_jgwl text,
   r_zk_kygh text,
   r_zk_qt text,
-  zt tinyint unsigned,
-  key ix_sj_lasc_rxa_rxmb (yhid,djid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_rxa_zdjl (
@@ -666,8 +638,7 @@ create table lasc_fn.sj_lasc_rxa_zdjl (
   zdrq datetime,
   zfqk text,
   zlqk text,
-  zt tinyint unsigned,
-  key ix_sj_lasc_rxa_zdjl (yhid,djid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_scdj (
@@ -712,8 +683,7 @@ create table lasc_fn.sj_lasc_scdj (
   zxqs_ha_mc text,
   zxzxqk text,
   zy text,
-  zy_mx text,
-  key ix_sj_lasc_scdj (yhid,djid)
+  zy_mx text
 );
 
 create table lasc_fn.sj_lasc_scdj_extend (
@@ -727,8 +697,7 @@ create table lasc_fn.sj_lasc_scdj_extend (
   ksmc text,
   last_modified datetime,
   patientid varchar(64),
-  zt tinyint unsigned,
-  key ix_sj_lasc_scdj_extend (yhid,djid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_sfdj (
@@ -765,8 +734,7 @@ create table lasc_fn.sj_lasc_sfdj (
   sfrid varchar(64),
   sfrq datetime,
   xcsfrq datetime,
-  zt tinyint unsigned,
-  key ix_sj_lasc_sfdj (yhid,sfid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_lasc_zz (
@@ -799,8 +767,7 @@ create table lasc_fn.sj_lasc_zz (
   zjysid varchar(64),
   zrdwid varchar(64),
   zrdwmc text,
-  zt tinyint unsigned,
-  key ix_sj_lasc_zz (yhid,zzid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_photo_img (
@@ -812,8 +779,7 @@ create table lasc_fn.sj_photo_img (
   httpurl text,
   imgbase text,
   last_modified datetime,
-  zt tinyint unsigned,
-  key ix_sj_photo_img (yhid,imgid)
+  zt tinyint unsigned
 );
 
 create table lasc_fn.sj_sign_img (
@@ -827,23 +793,20 @@ create table lasc_fn.sj_sign_img (
   last_modified datetime,
   txsm text,
   url text,
-  zt tinyint unsigned,
-  key ix_sj_sign_img (yhid,signid)
+  zt tinyint unsigned
 );
 -- 操作员权限：操作员对表（bm）的操作（czfs：browse/add/edit/delete/permit/total）
 create table lasc_dm.dm_xtgl_czyqx (
   czyid varchar(64),
   bm varchar(64),
-  czfs varchar(64),
-  key ix_dm_xtgl_czyqx (czyid,bm,czfs)
+  czfs varchar(64)
 );
 
 -- 人员权限代码（如 09013 接收转介提醒）
 create table lasc_dm.dm_xtgl_ryqx (
   yhid varchar(64),
   ryid varchar(64),
-  qxdm varchar(64),
-  key ix_dm_xtgl_ryqx (yhid,ryid)
+  qxdm varchar(64)
 );
 
 -- 系统设置：dwid 为空是用户级设置
@@ -852,8 +815,7 @@ create table lasc_dm.dm_xtgl_xtsz (
   dwid varchar(64),
   csdm varchar(64),
   csmc text,
-  csz text,
-  key ix_dm_xtgl_xtsz (yhid,csdm)
+  csz text
 );
 
 -- 操作日志
@@ -867,8 +829,7 @@ create table lasc_fn.rz_czrz (
   czyid varchar(64),
   czy text,
   dwid varchar(64),
-  czsj datetime,
-  key ix_rz_czrz (yhid,bm)
+  czsj datetime
 );
 
 -- 异常日志
@@ -965,8 +926,7 @@ create table lasc_fn.his_patient (
   phonenumber varchar(64),
   registertime datetime,
   doctorname varchar(64),
-  departmentsname varchar(64),
-  key ix_his_patient (registertime)
+  departmentsname varchar(64)
 );
 
 -- ==== 登记 end ====
@@ -1136,9 +1096,8 @@ create procedure lasc_fn.proc_lasc_tjfx(p_yhid varchar(64), p_dqid varchar(64), 
   p_type varchar(32), p_tjlb varchar(32), p_groupname varchar(200), p_state varchar(32))
 begin
   -- 地区编码去掉末尾的零级（同 JString.ShorDqid；操作员地区未经缩短）
-  declare v_dq varchar(64) default case when length(p_dqid) <> 12 then p_dqid
-    when right(p_dqid, 10) = '0000000000' then left(p_dqid, 2) when right(p_dqid, 8) = '00000000' then left(p_dqid, 4)
-    when right(p_dqid, 6) = '000000' then left(p_dqid, 6) when right(p_dqid, 3) = '000' then left(p_dqid, 9) else p_dqid end;
+  declare v_dq varchar(64) default case when length(p_dqid) <> 6 then p_dqid
+    when right(p_dqid, 4) = '0000' then left(p_dqid, 2) when right(p_dqid, 2) = '00' then left(p_dqid, 4) else p_dqid end;
   select case p_tjlb when 'dw' then q.lasc_scdwid when 'group' then q.groupid else q.jtzz_dqid end as tjid,
     case p_tjlb when 'dw' then max(q.lasc_scdwmc) when 'group' then max(q.groupname) else max(dq.dqmc) end as tjmc,
     count(*) as djrs, sum(q.sc) as scrs,
@@ -1165,9 +1124,8 @@ create procedure lasc_fn.proc_lasc_tjfx_grxx(p_yhid varchar(64), p_dqid varchar(
   p_type varchar(32), p_tjlb varchar(32), p_groupname varchar(200))
 begin
   -- 地区编码去掉末尾的零级（同 JString.ShorDqid；操作员地区未经缩短）
-  declare v_dq varchar(64) default case when length(p_dqid) <> 12 then p_dqid
-    when right(p_dqid, 10) = '0000000000' then left(p_dqid, 2) when right(p_dqid, 8) = '00000000' then left(p_dqid, 4)
-    when right(p_dqid, 6) = '000000' then left(p_dqid, 6) when right(p_dqid, 3) = '000' then left(p_dqid, 9) else p_dqid end;
+  declare v_dq varchar(64) default case when length(p_dqid) <> 6 then p_dqid
+    when right(p_dqid, 4) = '0000' then left(p_dqid, 2) when right(p_dqid, 2) = '00' then left(p_dqid, 4) else p_dqid end;
   select q.* from lasc_fn.vw_lasc_scqk q
   where q.yhid = p_yhid and q.jtzz_dqid like concat(v_dq, '%')
     and (p_dwid = '' or ifnull(q.lasc_scdwid, q.djjgid) = p_dwid)
@@ -1277,8 +1235,7 @@ create table lasc_dm.dm_xtgl_fybj_sqdmx (
   xh int,
   xmdm text,
   xmmc text,
-  zt tinyint unsigned,
-  key ix_dm_xtgl_fybj_sqdmx (yhid,sqdid)
+  zt tinyint unsigned
 );
 
 -- 申请单明细（tmh 为分组标本的条码）
@@ -1293,8 +1250,7 @@ create table lasc_fn.sj_fybj_sqdmx (
   xh int,
   xmdm text,
   xmmc text,
-  zt tinyint unsigned,
-  key ix_sj_fybj_sqdmx (yhid,sqdh)
+  zt tinyint unsigned
 );
 
 -- HIS/LIS 替身：条码（BZ_IO_BARCODECREATE 写入）
@@ -1311,8 +1267,7 @@ create table lasc_fn.his_lis_tm (
   sqrq datetime,
   bbzl text,
   xmmc text,
-  cjsj datetime,
-  key ix_his_lis_tm (sqdh)
+  cjsj datetime
 );
 
 -- HIS/LIS 替身：LIS 的检验结果（外部数据，BZ_IO_LOADLISTDATA 按申请单号读取）
@@ -1321,8 +1276,7 @@ create table lasc_fn.his_lis_jg (
   ywsx varchar(64),
   xmmc text,
   jg text,
-  dw text,
-  key ix_his_lis_jg (sqdh)
+  dw text
 );
 
 -- ==== 检验申请单 end ====

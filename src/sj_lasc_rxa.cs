@@ -499,7 +499,7 @@ namespace AppLasc
                             scdj.lasc_scdwmc = rxcz.jcdwmc;
                         }
                     }
-                    scdj.lasc_process = scdj.lasc_process + "[乳腺触诊]";
+                    scdj.lasc_process = scdj.lasc_process.Replace("[乳腺触诊]", "") + "[乳腺触诊]";
                     List.Add(dbll.ScreeningRegistrationService.UpdateSql(scdj));
                 }
 

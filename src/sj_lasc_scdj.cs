@@ -2400,6 +2400,8 @@ namespace AppLasc
                                     ALISQL.Add(bRzsjlasczz.WrieteRzSql(zz, Czy, "delete", "转介数据拒收"));//日志记录
 
                                     zz.js = true;
+                                    zz.js_ys = Czy.xm;
+                                    zz.js_ryid = Czy.ryid;
                                     zz.js_ksid = Czy.ksid;
                                     zz.js_ksmc = Czy.ksmc;
                                     zz.js_rq = System.DateTime.Now;
@@ -2755,7 +2757,7 @@ namespace AppLasc
                         }
                         if (!string.IsNullOrEmpty(RQ2))
                         {
-                            sb.Append(" and lasc_rq<='" + JString.GMTToLocal(RQ2).AddDays(1).ToString("yyyy-MM-dd") + "'");
+                            sb.Append(" and lasc_rq<'" + JString.GMTToLocal(RQ2).AddDays(1).ToString("yyyy-MM-dd") + "'");
                         }
                     }
 

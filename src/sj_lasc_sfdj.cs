@@ -342,7 +342,7 @@ namespace AppLasc
                     }
                     else
                     {
-                        var items = DbHelper.GetSingle($"select * from {DbHelper._FN}.dbo.sj_lasc_sfdj where zt=0 and djid='{SqlSafe(sfModel.djid)}' and sfrq='{sfModel.sfrq.ToString("yyyy-MM-dd HH:mm:ss")}' and sfrid='{SqlSafe(sfModel.sfrid)}' and sfid<>'{SqlSafe(sfModel.sfid)}'");
+                        var items = DbHelper.GetSingle($"select * from {DbHelper._FN}.dbo.sj_lasc_sfdj where zt=0 and djid='{SqlSafe(sfModel.djid)}' and sfrq='{sfModel.sfrq.ToString()}' and sfrid='{SqlSafe(sfModel.sfrid)}' and sfid<>'{SqlSafe(sfModel.sfid)}'");
                         if (items != null)
                         {
                             strMsg = "当天已有随访记录";

@@ -48,7 +48,11 @@ namespace AppLasc.Tests
         {
             string djid = Reg(f, no);
             Assert.False((bool)Is("数据读取成功", Rxa("rxaInit", djid, type))["data"]["dataStatu"]);
-            Is("数据提交成功", Rxa("rxaSave", djid, type, field + "=" + value, person, "jcrq=" + Day(-1)));
+            // 再次保存不重复记进度
+            for (int i = 0; i < 2; i++)
+            {
+                Is("数据提交成功", Rxa("rxaSave", djid, type, field + "=" + value, person, "jcrq=" + Day(-1)));
+            }
             Assert.Equal(mark, Scdj(djid, "lasc_process"));
             JObject d = (JObject)Rxa("rxaInit", djid, type)["data"];
             Assert.True((bool)d["dataStatu"]);

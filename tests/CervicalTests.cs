@@ -24,7 +24,7 @@ namespace AppLasc.Tests
         /// </summary>
         internal static string Reg(LascFixture f, string no, params string[] fields)
         {
-            string[] all = new[] { "jtzz_dqid=440106002000", "hkdz_dqid=440106002000" };
+            string[] all = new[] { "jtzz_dqid=440106002001", "hkdz_dqid=440106002001" };
             return (string)f.Register("筛查" + no, "4401061980052046" + no, Concat(all, fields))["djid"];
         }
 

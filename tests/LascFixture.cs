@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Web;
 using AppLasc;
 using JDBGeneral;
@@ -57,6 +59,7 @@ namespace AppLasc.Tests
         {
             string query = string.Join("&", new[] { "cls=" + cls, "fun=" + fun, "czyid=" + czyid }
                 .Concat(fields.Select(f => f.Substring(0, f.IndexOf('=')) + "=" + HttpUtility.UrlEncode(f.Substring(f.IndexOf('=') + 1)))));
+            Thread.CurrentThread.CurrentCulture = CultureInfo.GetCultureInfo("zh-CN");
             StringWriter writer = new StringWriter();
             HttpContext context = new HttpContext(new HttpRequest("lasc.ashx", "http://127.0.0.1/lasc.ashx", query), new HttpResponse(writer));
             new LascHandler().ProcessRequest(context);
@@ -77,7 +80,7 @@ namespace AppLasc.Tests
         public JObject Register(string xm, string sfz_hm, params string[] fields)
         {
             string[] defaults = { "xm=" + xm, "sfz_hm=" + sfz_hm, "sfz_lx=居民身份证", "csrq=1980-05-20T00:00:00.000Z", "lxdh=13900000000",
-                "jtzz_dqid=440106001000", "hkdz_dqid=440106001000", "sclx=地区普查", "lasc_sm=宫颈癌筛查,乳腺癌筛查", "rylx=农村妇女" };
+                "jtzz_dqid=440106001001", "hkdz_dqid=440106001001", "sclx=地区普查", "lasc_sm=宫颈癌筛查,乳腺癌筛查", "rylx=农村妇女" };
             string[] names = fields.Select(x => x.Substring(0, x.IndexOf('='))).ToArray();
             JObject r = Call("sj_lasc_scdj", "lascDjSaveCallBack", defaults.Where(d => !names.Contains(d.Substring(0, d.IndexOf('=')))).Concat(fields).ToArray());
             Assert.True((string)r["message"] == "数据提交成功", (string)r["message"]);

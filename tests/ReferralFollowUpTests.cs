@@ -128,9 +128,9 @@ namespace AppLasc.Tests
             string[][] hits = {
                 new[] { "xm=冯转介" }, new[] { "djid=" + (string)scdj["djid"] }, new[] { "value=440106198005200141" },
                 new[] { "xm=冯转介", "zjdwid=dw001", "zrdwid=dw002", "js=0", "scbh=" + (string)scdj["scbh"], "sfz_hm=198005200141" },
-                new[] { "xm=冯转介", "dqlx=zjdz", "dqid=440106000000", "zjrq=" + today + "," + today },
-                new[] { "xm=冯转介", "dqlx=and", "dqid=440106000000" }, new[] { "xm=冯转介", "dqlx=jtzz", "dqid=440106001000" },
-                new[] { "xm=冯转介", "dqlx=hkdz", "dqid=440106001000" }, new[] { "xm=冯转介", "dqlx=or", "dqid=440106001000" } };
+                new[] { "xm=冯转介", "dqlx=zjdz", "dqid=440106", "zjrq=" + today + "," + today },
+                new[] { "xm=冯转介", "dqlx=and", "dqid=440106" }, new[] { "xm=冯转介", "dqlx=jtzz", "dqid=440106001" },
+                new[] { "xm=冯转介", "dqlx=hkdz", "dqid=440106001" }, new[] { "xm=冯转介", "dqlx=or", "dqid=440106001" } };
             foreach (string[] q in hits)
             {
                 JObject r = f.Call("sj_lasc_scdj", "lascZzSearch", q);
@@ -140,7 +140,7 @@ namespace AppLasc.Tests
                 Assert.Equal(1, (int)rows[0]["xh"]);
                 Assert.Equal("冯转介查", (string)rows[0]["xm"]);
             }
-            string[][] misses = { new[] { "xm=冯转介", "js=1" }, new[] { "xm=冯转介", "zrdwid=dw001" }, new[] { "xm=冯转介", "dqlx=zjdz", "dqid=440106002000" },
+            string[][] misses = { new[] { "xm=冯转介", "js=1" }, new[] { "xm=冯转介", "zrdwid=dw001" }, new[] { "xm=冯转介", "dqlx=zjdz", "dqid=440106002" },
                 new[] { "xm=冯转介", "zjrq=" + Tomorrow + "," }, new[] { "xm=冯转介", "lasc_rq=" + today + "," + today } };
             foreach (string[] q in misses)
             {
@@ -170,8 +170,10 @@ namespace AppLasc.Tests
             string zzid = Referral("褚拒收", "440106198005200151");
             No(ZzStatus("czy001", zzid, "back"), "非接收单位不能拒收");
             Ok(ZzStatus("czy002", zzid, "back", "js_sm=不在辖区"), "数据处理完成");
-            Assert.Equal("拒收不在辖区妇保门诊", (string)f.Scalar("select concat(js_status,js_sm,js_ksmc) from lasc_fn.sj_lasc_zz where js=1 and zzid='" + zzid + "'"));
+            Assert.Equal("拒收李芳ry002不在辖区妇保门诊", (string)f.Scalar("select concat(js_status,js_ys,js_ryid,js_sm,js_ksmc) from lasc_fn.sj_lasc_zz where js=1 and zzid='" + zzid + "'"));
             Assert.Equal(1, Tzxx(zzid, "ry001", "两癌筛查转介拒绝提醒"));
+            Assert.Matches(@"^褚拒收的转介申请已于\d{4}/\d{1,2}/\d{1,2} \d{1,2}:\d{2}:\d{2}由五山街道社区卫生服务中心妇保门诊的李芳拒收$",
+                (string)f.Scalar("select content from lasc_fn.sj_fybj_tzxx where dybid='" + zzid + "' and jsrid='ry001'"));
             No(ZzStatus("czy002", zzid, "back"), "已接收,不能重复拒收");
         }
 
@@ -239,7 +241,7 @@ namespace AppLasc.Tests
             string yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"), today = DateTime.Today.ToString("yyyy-MM-dd");
             Ok(SfSave("czy001", djid, "sfrq=" + yesterday, "gja_jszl=不详"), "数据提交成功");
             string sfid = (string)SfSave("czy001", djid)["data"]["sfid"];
-            JObject r = f.Call("sj_lasc_sfdj", "lascSfSearch", "xm=杨随访", "sfjgid=dw001", "sfrq=" + today + "," + today, "sclx=地区普查", "dqlx=jtzz", "dqid=440106001000", "nl1=30", "nl2=60");
+            JObject r = f.Call("sj_lasc_sfdj", "lascSfSearch", "xm=杨随访", "sfjgid=dw001", "sfrq=" + today + "," + today, "sclx=地区普查", "dqlx=jtzz", "dqid=440106001", "nl1=30", "nl2=60");
             Ok(r, "数据获取成功");
             Assert.Equal(1, (int)r["data"]["total"]);
             Assert.Equal(sfid + "|已治疗", (string)r["data"]["rows"][0]["sfid"] + "|" + (string)r["data"]["rows"][0]["gja_jszl"]);

@@ -27,7 +27,7 @@ namespace AppLasc.Tests
         /// </summary>
         private string SaveMsg(string czyid, params string[] fields)
         {
-            string[] defaults = { "xm=登记拒绝", "sfz_lx=居民身份证", "csrq=1980-05-20T00:00:00.000Z", "jtzz_dqid=440106001000", "hkdz_dqid=440106001000", "sclx=地区普查", "lasc_sm=宫颈癌筛查,乳腺癌筛查" };
+            string[] defaults = { "xm=登记拒绝", "sfz_lx=居民身份证", "csrq=1980-05-20T00:00:00.000Z", "jtzz_dqid=440106001001", "hkdz_dqid=440106001001", "sclx=地区普查", "lasc_sm=宫颈癌筛查,乳腺癌筛查" };
             string[] names = fields.Select(x => x.Substring(0, x.IndexOf('='))).ToArray();
             return (string)f.CallAs(czyid, "sj_lasc_scdj", "lascDjSaveCallBack", defaults.Where(d => !names.Contains(d.Substring(0, d.IndexOf('=')))).Concat(fields).ToArray())["message"];
         }
@@ -45,12 +45,12 @@ namespace AppLasc.Tests
         public void LascDjSaveCallBackRegistersAWomanInHerAreaGroup()
         {
             JObject scdj = f.Register("陈秀英", "440106198005200021");
-            Assert.StartsWith("440106001000", (string)scdj["scbh"]);
+            Assert.StartsWith("440106001001", (string)scdj["scbh"]);
             Assert.True((bool)scdj["lasc_gja"] && (bool)scdj["lasc_rxa"]);
             Assert.Equal("五山街道", (string)f.Scalar("select groupname from lasc_fn.sj_lasc_group where groupid='" + (string)scdj["groupid"] + "'"));
             Assert.Equal("陈秀英", (string)f.Scalar("select xm from lasc_fn.sj_fybj_grxx where grid='" + (string)scdj["grid"] + "'"));
 
-            // 住在村（社区）一级的妇女也按乡镇归团
+            // 同一乡镇另一村（社区）的妇女，团体也以乡镇命名
             JObject cun = f.Register("林晓燕", "440106198005200048", "jtzz_dqid=440106001002");
             Assert.Equal("4401060010020001", (string)cun["scbh"]);
             Assert.Equal("五山街道", (string)f.Scalar("select groupname from lasc_fn.sj_lasc_group where groupid='" + (string)cun["groupid"] + "'"));
@@ -68,12 +68,12 @@ namespace AppLasc.Tests
             f.Scalar("update lasc_dm.dm_xtgl_xtsz set csz='hkdz' where csdm='21203'");
             try
             {
-                JObject a = f.Register("韩春梅", "440106198005200322", "hkdz_dqid=440106002000");
-                JObject b = f.Register("韩春兰", "440106198005200349", "hkdz_dqid=440106002000");
-                Assert.StartsWith("440106002000", (string)a["scbh"]);
+                JObject a = f.Register("韩春梅", "440106198005200322", "hkdz_dqid=440106002001");
+                JObject b = f.Register("韩春兰", "440106198005200349", "hkdz_dqid=440106002001");
+                Assert.StartsWith("440106002001", (string)a["scbh"]);
                 Assert.Equal((string)a["groupid"], (string)b["groupid"]);
                 Assert.Equal("石牌街道", (string)f.Scalar("select groupname from lasc_fn.sj_lasc_group where groupid='" + (string)b["groupid"] + "'"));
-                Assert.Equal("户口地址必须选择到乡镇级", SaveMsg("czy001", "hkdz_dqid=440106000000"));
+                Assert.Equal("户口地址必须选择到村级", SaveMsg("czy001", "hkdz_dqid=440106"));
             }
             finally
             {
@@ -85,7 +85,7 @@ namespace AppLasc.Tests
         public void LascDjSaveCallBackRefusals()
         {
             Assert.Equal("地区普查筛查年龄在35-60之间", SaveMsg("czy001", "csrq=2000-01-01T00:00:00.000Z"));
-            Assert.Equal("现住地址必须选择到乡镇级", SaveMsg("czy001", "jtzz_dqid=440106000000"));
+            Assert.Equal("现住地址必须选择到村级", SaveMsg("czy001", "jtzz_dqid=440106001"));
             Assert.Equal("请选择团体信息", SaveMsg("czy001", "sclx=团体体检"));
 
             JObject scdj = f.Register("何静", "440106198005200064");
@@ -101,7 +101,7 @@ namespace AppLasc.Tests
         {
             JObject a = f.Register("郑丽华", "440106198005200101");
             JObject b = f.Register("郑丽萍", "440106198005200128", "lasc_sm=乳腺癌筛查");
-            JObject search = Dj("lascDjSearch", "xm=郑丽", "dqid=440106000000", "dqlx=jtzz");
+            JObject search = Dj("lascDjSearch", "xm=郑丽", "dqid=440106", "dqlx=jtzz");
             Assert.Equal("数据获取成功", (string)search["message"]);
             Assert.Equal(2, (int)search["data"]["total"]);
             JObject row = (JObject)search["data"]["rows"][0];
@@ -173,7 +173,7 @@ namespace AppLasc.Tests
             Assert.Equal("数据读取成功", (string)empty["message"]);
             Assert.Equal("新妇女", (string)empty["data"]["xm"]);
             Assert.Equal("地区普查", (string)empty["data"]["sclx"]);
-            Assert.Equal("440000000000,440100000000,440106000000", (string)empty["data"]["jtzz_arrdqid"]);
+            Assert.Equal("440000,440100,440106", (string)empty["data"]["jtzz_arrdqid"]);
 
             JObject found = Dj("loadMsgBySfz", "sfz_hm=440106198005200187");
             Assert.Equal("1", (string)found["message"]);
@@ -214,6 +214,8 @@ namespace AppLasc.Tests
             Assert.Equal("数据读取完成", (string)gzs["message"]);
             Assert.Equal("钱淑贞", (string)gzs["data"]["xm"]);
             Assert.Equal("35-60", (string)gzs["data"]["nljd"]);
+            Assert.Equal("天河区", (string)gzs["data"]["dqmc"]);
+            Assert.Equal("天河区", (string)f.CallAs("czy002", "sj_lasc_scdj", "lascGzsPrint", "djid=" + (string)a["djid"])["data"]["dqmc"]);
             Assert.Equal("请先登记筛查对象信息", (string)Dj("lascGzsPrint", "djid=none")["message"]);
 
             JObject print = Dj("lascPrint", "types=lasc_gzs,lasc_gja_hpv_gzs,lasc_zjk,", "djid=" + (string)a["djid"]);

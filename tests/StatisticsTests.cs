@@ -19,7 +19,8 @@ namespace AppLasc.Tests
             f = fixture;
         }
 
-        private static readonly string Yesterday = DateTime.UtcNow.AddDays(-1).ToString("yyyy-MM-ddTHH:mm:ss.000Z");
+        // 页面的日期为本地零点
+        private static readonly string Yesterday = DateTime.Today.AddDays(-1).ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.000Z");
 
         private void Save(string cls, string fun, string djid, params string[] fields)
         {
@@ -28,7 +29,7 @@ namespace AppLasc.Tests
         }
 
         // 登记在石牌街道（石牌街道团体），不占五山街道的筛查编号
-        private static readonly string[] Address = { "jtzz_dqid=440106002000", "hkdz_dqid=440106002000" };
+        private static readonly string[] Address = { "jtzz_dqid=440106002001", "hkdz_dqid=440106002001" };
 
         /// <summary>
         /// 经各作业登记两位妇女（身份证号含 "44010619800520" + code）：
@@ -88,9 +89,9 @@ namespace AppLasc.Tests
             {
                 { new[] { "xm=统61甲" }, 1 }, { new[] { "djjgid=dw001", "lasc_scdwid=dw001", "sclx=地区普查", "rylx=农村妇女" }, 2 },
                 { new[] { "groupid=" + groupid, "groupname=石牌" }, 2 }, { new[] { "lasc_scdwid=dw002" }, 0 },
-                { new[] { "dqid=440106002000", "dqlx=hkdz" }, 2 }, { new[] { "dqid=440106002000", "dqlx=jtzz" }, 2 },
-                { new[] { "dqid=440106000000", "dqlx=djdz" }, 2 }, { new[] { "dqid=440106002000", "dqlx=djdz" }, 0 },
-                { new[] { "dqid=440106001000", "dqlx=or" }, 0 }, { new[] { "dqid=440106000000", "dqlx=and" }, 2 },
+                { new[] { "dqid=440106002", "dqlx=hkdz" }, 2 }, { new[] { "dqid=440106002", "dqlx=jtzz" }, 2 },
+                { new[] { "dqid=440106", "dqlx=djdz" }, 2 }, { new[] { "dqid=440106002", "dqlx=djdz" }, 0 },
+                { new[] { "dqid=440106001", "dqlx=or" }, 0 }, { new[] { "dqid=440106", "dqlx=and" }, 2 },
                 { new[] { "djrq=" + day, "lasc_rq=" + day }, 2 }, { new[] { "lasc_rq=" + later }, 0 },
             };
             foreach (string type in new[] { "type=gja_sctz", "type=rxa_sctz" })
@@ -132,7 +133,7 @@ namespace AppLasc.Tests
             };
             foreach (var c in rxa)
             {
-                Assert.True(c.Value.SequenceEqual(Names(Rows("lascSftz", "type=rxa_sftz", sfz, c.Key, "dqid=440106000000"))), "rxa_sftz " + c.Key);
+                Assert.True(c.Value.SequenceEqual(Names(Rows("lascSftz", "type=rxa_sftz", sfz, c.Key, "dqid=440106"))), "rxa_sftz " + c.Key);
             }
             foreach (var c in gja)
             {
@@ -141,6 +142,8 @@ namespace AppLasc.Tests
             Assert.Equal("是", (string)Rows("lascSftz", "type=gja_sftz", sfz, "xm=" + jia)[0]["gja_jszl"]);
             string days = DateTime.UtcNow.AddDays(-2).ToString("yyyy-MM-ddTHH:mm:ss.000Z") + "," + DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.000Z");
             Assert.Equal(2, Rows("lascSftz", "type=rxa_sftz", sfz, "sfrq=" + days, "lasc_rq=" + days).Count);
+            string before = DateTime.Today.AddDays(-2).ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.000Z");
+            Assert.Empty(Rows("lascSftz", "type=rxa_sftz", sfz, "lasc_rq=" + before + "," + before));
             Assert.Empty(Rows("lascSftz", "type=rxa_sftz", sfz, "sfrq=" + DateTime.UtcNow.AddDays(5).ToString("yyyy-MM-ddTHH:mm:ss.000Z") + ","));
             // 每个筛选值都能执行（视图含各条件所用的列）
             foreach (string t in RxaTypes)
@@ -157,7 +160,7 @@ namespace AppLasc.Tests
         public void LascScqkShowsWhichExaminationsEachWomanHasDone()
         {
             TwoWomen("63");
-            JArray rows = Rows("lascScqk", "sfz_hm=4401061980052063", "lasc_scdwid=dw001", "dqid=440106000000", "dqlx=djdz");
+            JArray rows = Rows("lascScqk", "sfz_hm=4401061980052063", "lasc_scdwid=dw001", "dqid=440106", "dqlx=djdz");
             Assert.Equal(new[] { "统63甲", "统63乙" }, Names(rows));
             string[] cols = { "fkjc", "hpv", "hpv_yx", "gjxb", "rsgc_yc", "ydj", "blzd_yc", "gja_zdjl", "lasc_gja_finish", "rxcz", "rxcc_yc", "rxmb_yc", "rxa_zdjl", "lasc_rxa_finish", "sf" };
             Assert.Equal(new[] { 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 0, 0, 1 }, cols.Select(c => (int)rows[0][c]).ToArray());
@@ -186,7 +189,7 @@ namespace AppLasc.Tests
             string future = DateTime.UtcNow.AddDays(3).ToString("yyyy-MM-ddTHH:mm:ss.000Z") + "," + DateTime.UtcNow.AddDays(9).ToString("yyyy-MM-ddTHH:mm:ss.000Z");
             Assert.Empty(Rows("lascTjfx", "type=gja", "tjlb=group", "lasc_rq=" + future));
 
-            string[] hpvYx = Names(Rows("lascTjfx", "lx=view", "type=gja", "tjlb=hpv_yx", "dqid=440106002000", "groupname=石牌街道"));
+            string[] hpvYx = Names(Rows("lascTjfx", "lx=view", "type=gja", "tjlb=hpv_yx", "dqid=440106002", "groupname=石牌街道"));
             Assert.Contains("统64甲", hpvYx);
             Assert.DoesNotContain("统64乙", hpvYx);
             string[] rxaWc = Names(Rows("lascTjfx", "lx=view", "type=rxa", "tjlb=wcrs"));

@@ -72,7 +72,7 @@ namespace JGeneral
         }
 
         /// <summary>
-        /// 行政区划编码的有效前缀（12 位编码去掉下级的 0）
+        /// 行政区划编码的有效前缀（6 位的省、市编码去掉下级的 0，乡镇 9 位、村 12 位不变）
         /// </summary>
         public static string ShorDqid(string dqid)
         {
@@ -80,10 +80,10 @@ namespace JGeneral
             {
                 return string.Empty;
             }
-            int[] lens = { 2, 4, 6, 9 };
+            int[] lens = { 2, 4 };
             foreach (int len in lens)
             {
-                if (dqid.Length == 12 && dqid.Substring(len).Trim('0').Length == 0)
+                if (dqid.Length == 6 && dqid.Substring(len).Trim('0').Length == 0)
                 {
                     return dqid.Substring(0, len);
                 }
