@@ -1087,6 +1087,11 @@ left join lasc_fn.sj_lasc_rxa_rxcc cc on cc.yhid = b.yhid and cc.djid = b.djid a
 left join lasc_fn.sj_lasc_rxa_rxmb mb on mb.yhid = b.yhid and mb.djid = b.djid and mb.zt = 0
 left join lasc_fn.sj_lasc_rxa_zdjl rzd on rzd.yhid = b.yhid and rzd.djid = b.djid and rzd.zt = 0;
 
+-- 地区编码去掉末尾的零级（同 JString.ShorDqid；统计过程的操作员地区未经缩短）
+create function lasc_fn.short_dqid(p_dqid varchar(64)) returns varchar(64) deterministic
+  return case when length(p_dqid) <> 6 then p_dqid
+    when right(p_dqid, 4) = '0000' then left(p_dqid, 2) when right(p_dqid, 2) = '00' then left(p_dqid, 4) else p_dqid end;
+
 delimiter //
 
 -- 统计分析：筛查完成情况按 tjlb 分组计数（dq 现住地区，dw 筛查单位，group 团体）
@@ -1095,9 +1100,7 @@ delimiter //
 create procedure lasc_fn.proc_lasc_tjfx(p_yhid varchar(64), p_dqid varchar(64), p_dwid varchar(64), p_rq1 varchar(32), p_rq2 varchar(32),
   p_type varchar(32), p_tjlb varchar(32), p_groupname varchar(200), p_state varchar(32))
 begin
-  -- 地区编码去掉末尾的零级（同 JString.ShorDqid；操作员地区未经缩短）
-  declare v_dq varchar(64) default case when length(p_dqid) <> 6 then p_dqid
-    when right(p_dqid, 4) = '0000' then left(p_dqid, 2) when right(p_dqid, 2) = '00' then left(p_dqid, 4) else p_dqid end;
+  declare v_dq varchar(64) default lasc_fn.short_dqid(p_dqid);
   select case p_tjlb when 'dw' then q.lasc_scdwid when 'group' then q.groupid else q.jtzz_dqid end as tjid,
     case p_tjlb when 'dw' then max(q.lasc_scdwmc) when 'group' then max(q.groupname) else max(dq.dqmc) end as tjmc,
     count(*) as djrs, sum(q.sc) as scrs,
@@ -1123,9 +1126,7 @@ end //
 create procedure lasc_fn.proc_lasc_tjfx_grxx(p_yhid varchar(64), p_dqid varchar(64), p_dwid varchar(64), p_rq1 varchar(32), p_rq2 varchar(32),
   p_type varchar(32), p_tjlb varchar(32), p_groupname varchar(200))
 begin
-  -- 地区编码去掉末尾的零级（同 JString.ShorDqid；操作员地区未经缩短）
-  declare v_dq varchar(64) default case when length(p_dqid) <> 6 then p_dqid
-    when right(p_dqid, 4) = '0000' then left(p_dqid, 2) when right(p_dqid, 2) = '00' then left(p_dqid, 4) else p_dqid end;
+  declare v_dq varchar(64) default lasc_fn.short_dqid(p_dqid);
   select q.* from lasc_fn.vw_lasc_scqk q
   where q.yhid = p_yhid and q.jtzz_dqid like concat(v_dq, '%')
     and (p_dwid = '' or ifnull(q.lasc_scdwid, q.djjgid) = p_dwid)
