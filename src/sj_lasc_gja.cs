@@ -205,6 +205,8 @@ namespace AppLasc
             {
                 dataStatu = false;
                 gjxb = new db.sj_lasc_gja_gjxb();
+                gjxb.yhid = Czy.yhid;
+                gjxb.dwid = Czy.dwid;
                 gjxb.djid = scdj.djid;
                 gjxb.qcfs = "液基/薄层细胞学检查";
                 gjxb.bsfj = "I级";
@@ -315,7 +317,7 @@ namespace AppLasc
             json = JObject.Parse(JsonConvert.SerializeObject(ydj));
             json.Add("bydj", dataStatu);
             json.Add("dataStatu", dataStatu);
-            List<db.sj_photo_img> imgList = dbll.bSjphotoimg.GetModelFilter(Czy.yhid, " and dyb='sj_lasc_gja_rsgc' and dybid='" + scdj.djid + "'");
+            List<db.sj_photo_img> imgList = dbll.bSjphotoimg.GetModelFilter(Czy.yhid, " and dyb='sj_lasc_gja_ydj' and dybid='" + scdj.djid + "'");
             if (imgList.Count > 0)
             {
                 json.Add("img", imgList[0].httpurl);
@@ -379,7 +381,7 @@ namespace AppLasc
             {
                 if ((fkjc.lczd != "未见异常") && !string.IsNullOrEmpty(fkjc.lczd))
                 {
-                    lczd = fkjc.lczd.Replace("未见异常", "").Replace(",未见异常", "").TrimStart(',').TrimEnd(',');
+                    lczd = fkjc.lczd.Replace(",未见异常", "").Replace("未见异常", "").TrimStart(',').TrimEnd(',');
                     zdjlbz = fkjc.lczd_bz;
                 }
             }
@@ -387,7 +389,7 @@ namespace AppLasc
             {
                 if ((blzd.blzd != "未见异常") && !string.IsNullOrEmpty(blzd.blzd))
                 {
-                    lczd = lczd + "," + blzd.blzd.Replace("未见异常", "").Replace(",未见异常", "").TrimStart(',').TrimEnd(',');
+                    lczd = lczd + "," + blzd.blzd.Replace(",未见异常", "").Replace("未见异常", "").TrimStart(',').TrimEnd(',');
                     blzdzl = blzd.blzd_mx;
                 }
             }
@@ -396,7 +398,7 @@ namespace AppLasc
                 dataStatu = false;
                 zdjl = new db.sj_lasc_gja_zdjl();
                 zdjl.djid = scdj.djid;
-                zdjl.zdjl = string.IsNullOrEmpty(lczd) ? "未见异常" : lczd.Replace("未见异常", "").Replace(",未见异常", "").TrimStart(',').TrimEnd(',');
+                zdjl.zdjl = string.IsNullOrEmpty(lczd) ? "未见异常" : lczd.Replace(",未见异常", "").Replace("未见异常", "").TrimStart(',').TrimEnd(',');
                 zdjl.zdjl_jb = zdjlbz;
                 zdjl.zdjl_zl = blzdzl;
                 zdjl.zdrq = DateTime.Now;
@@ -1562,9 +1564,10 @@ namespace AppLasc
             Czy.dwid = res["dwid"];
             Czy.czyid = "interface";
             Czy.xm = "interface";
+            string jzjlJson = res["jzjlList"];
             System.Threading.Tasks.Task t = new System.Threading.Tasks.Task(() =>
                 {
-                    List<db.LisResultRecord> jzjlList = JsonConvert.DeserializeObject<List<db.LisResultRecord>>(res["jzjlList"]);
+                    List<db.LisResultRecord> jzjlList = JsonConvert.DeserializeObject<List<db.LisResultRecord>>(jzjlJson);
                     if (jzjlList.Count > 0)
                     {
                         LisWriteSave(Czy, jzjlList);

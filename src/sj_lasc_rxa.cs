@@ -143,13 +143,13 @@ namespace AppLasc
                 rxcz.jcdwmc = Czy.dwmc;
             }
 
-            List<db.sj_photo_img> lstRxczImg = dbll.bSjphotoimg.GetModelFilter(Czy.yhid, " and dyb='sj_lasc_rxa_rxcc' and dybid='" + SqlText(scdj.djid) + "'");
+            jObject = JObject.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(rxcz));
+            List<db.sj_photo_img> lstRxczImg = dbll.bSjphotoimg.GetModelFilter(Czy.yhid, " and dyb='sj_lasc_rxa_rxcz' and dybid='" + SqlText(scdj.djid) + "'");
             if (lstRxczImg.Count > 0)
             {
                 jObject.Add("img", lstRxczImg[0].httpurl);
             }
 
-            jObject = JObject.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(rxcz));
             jObject.Add("rxcz", bStatu);
             jObject.Add("dataStatu", bStatu);
 
@@ -168,6 +168,8 @@ namespace AppLasc
             {
                 bStatu = false;
                 rxcc = new db.sj_lasc_rxa_rxcc();
+                rxcc.yhid = Czy.yhid;
+                rxcc.dwid = Czy.dwid;
                 rxcc.djid = scdj.djid;
 
                 rxcc.l_csms = "未见异常";
@@ -846,10 +848,10 @@ namespace AppLasc
             rxzd.ptnm_m = requst["ptnm_m"] == null ? rxzd.ptnm_m : Convert.ToString(requst["ptnm_m"]);
             rxzd.ptnm_fq = requst["ptnm_fq"] == null ? rxzd.ptnm_fq : Convert.ToString(requst["ptnm_fq"]);
 
-            string zdjl = requst["zdjl"] == null ? rxzd.zdjl_mx : Convert.ToString(requst["zdjl"]);
+            string zdjl = requst["zdjl"] == null ? (rxzd.zdjl ?? string.Empty) : Convert.ToString(requst["zdjl"]);
             if (zdjl != "未见异常")
             {
-                rxzd.zdjl = zdjl.Replace("未见异常", "").Replace(",未见异常", "").TrimStart(',').TrimEnd(',');
+                rxzd.zdjl = zdjl.Replace(",未见异常", "").Replace("未见异常", "").TrimStart(',').TrimEnd(',');
             }
             else
             {
@@ -972,7 +974,7 @@ namespace AppLasc
                 {
                     _finish = true;
                 }
-                if (!scdj.lasc_rxa_finish && scdj.lasc_rxa)
+                if (_finish && !scdj.lasc_rxa_finish && scdj.lasc_rxa)
                 {
                     ListRz.Add(dbll.bRzsjlascscdj.WrieteRzSql(scdj, Czy, "edit", "筛查进度变化"));
                     scdj.lasc_rxa_finish = true;
@@ -1176,17 +1178,23 @@ namespace AppLasc
                     db.sj_lasc_rxa_rxcz _rxcz = dbll.bSjlascrxarxcz.GetModel(Czy.yhid, scdj.djid);
                     if (_rxmb != null)
                     {
-                        _process = "乳腺钼靶";
+                        _process = "[乳腺X钼靶]";
                     }
                     else if(_rxcc != null)
                     {
-                        _process = "乳腺彩超";
+                        _process = "[乳腺彩超]";
                     }
                     else if (_rxcz != null)
                     {
-                        _process = "乳腺触诊";
+                        _process = "[乳腺触诊]";
                     }
-                    scdj.lasc_process = _process;
+                    scdj.lasc_rxa_finish = false;
+                    scdj.lasc = false;
+                    scdj.lasc_process = scdj.lasc_process.Replace("[乳腺癌筛查完毕]", "").Replace("[乳腺筛查完毕]", "");
+                    if (scdj.lasc_process.IndexOf(_process) < 0)
+                    {
+                        scdj.lasc_process = scdj.lasc_process + _process;
+                    }
                     List.Add(dbll.ScreeningRegistrationService.UpdateSql(scdj));
                 }
             }

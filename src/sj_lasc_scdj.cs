@@ -796,7 +796,7 @@ namespace AppLasc
                     else
                     {
                         //保证登记的数据不重复
-                        object djid = DbHelper.GetSingle("select djid from " + DbHelper._FN + ".dbo.sj_lasc_scdj where zt=0 and sclx='" + SqlText(model.sclx) + "' and grid='" + SqlText(model.grid) + "' and year(getdate())='" + model.djrq.Year + "' and djid<>'" + SqlText(model.djid) + "'");
+                        object djid = DbHelper.GetSingle("select djid from " + DbHelper._FN + ".dbo.sj_lasc_scdj where zt=0 and sclx='" + SqlText(model.sclx) + "' and grid='" + SqlText(model.grid) + "' and year(djrq)='" + model.djrq.Year + "' and djid<>'" + SqlText(model.djid) + "'");
                         if (djid != null)
                         {
                             strMsg = "已有登记数据不能重复登记";

@@ -270,7 +270,7 @@ namespace AppLasc
             try
             {
                 bool isAdd = string.IsNullOrEmpty(requst["sfid"]) ? true : false;
-                if (!dbll.bLoginCzy.AppCheckOperator(this.Czy, "sj_lasc_sfdj", "browse", ref strCode, ref strMsg))
+                if (!dbll.bLoginCzy.AppCheckOperator(this.Czy, "sj_lasc_sfdj", JString.boolToCzfs(isAdd), ref strCode, ref strMsg))
                 {
                     return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
                 }
@@ -342,7 +342,7 @@ namespace AppLasc
                     }
                     else
                     {
-                        var items = DbHelper.GetSingle($"select * from {DbHelper._FN}.dbo.sj_lasc_sfdj where zt=0 and djid='{SqlSafe(sfModel.djid)}' and sfrq='{sfModel.sfrq.ToString()}' and sfrid='{SqlSafe(sfModel.sfrid)}' and sfid<>'{SqlSafe(sfModel.sfid)}'");
+                        var items = DbHelper.GetSingle($"select * from {DbHelper._FN}.dbo.sj_lasc_sfdj where zt=0 and djid='{SqlSafe(sfModel.djid)}' and sfrq>='{sfModel.sfrq:yyyy-MM-dd}' and sfrq<'{sfModel.sfrq.AddDays(1):yyyy-MM-dd}' and sfrid='{SqlSafe(sfModel.sfrid)}' and sfid<>'{SqlSafe(sfModel.sfid)}'");
                         if (items != null)
                         {
                             strMsg = "当天已有随访记录";

@@ -72,9 +72,13 @@ namespace AppLasc.Tests
         public void RxZdCompletesTheBreastPartAfterTheCervicalOneAndSendsTheMessage()
         {
             string djid = Reg(f, "24");
+            Is("数据提交成功", Rxa("rxaSave", djid, "rx_cz", "jcysid=ry001"));
             Is("数据提交成功", f.Call("sj_lasc_gja", "gjaSave", "djid=" + djid, "type=gja_zd", "zdjl=未见异常"));
-            Assert.Equal("[宫颈癌筛查完毕]", Scdj(djid, "lasc_process"));
+            Assert.Equal("[乳腺触诊][宫颈癌筛查完毕]", Scdj(djid, "lasc_process"));
             Assert.False((bool)Rxa("rxaInit", djid, "rx_zd")["data"]["dataStatu"]);
+            // 没有诊断结论也未失访：不完结
+            Is("数据提交成功", Zd("czy001", djid, "bljc=未做", "zdjl="));
+            Assert.Equal("0,[乳腺触诊][宫颈癌筛查完毕]", Scdj(djid, "concat(lasc_rxa_finish,',',lasc_process)"));
 
             Is("数据提交成功", Zd("czy001", djid));
             JObject d = (JObject)Rxa("rxaInit", djid, "rx_zd")["data"];
@@ -87,6 +91,8 @@ namespace AppLasc.Tests
 
             Is("数据删除成功", Rxa("rxaDelete", djid, "rx_zd"));
             Assert.False((bool)Rxa("rxaInit", djid, "rx_zd")["data"]["dataStatu"]);
+            // 删除诊断：不再完结，进度回到宫颈癌完毕与最后的乳腺检查
+            Assert.Equal("0,0,[宫颈癌筛查完毕][乳腺触诊]", Scdj(djid, "concat(lasc,',',lasc_rxa_finish,',',lasc_process)"));
         }
 
         [Fact]

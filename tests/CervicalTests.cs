@@ -97,6 +97,13 @@ namespace AppLasc.Tests
             Assert.False((bool)Is("数据读取成功", Gja("gjaInit", djid, type))["data"]["dataStatu"]);
             Is("数据提交成功", Gja("gjaSave", djid, type, field + "=" + value, f1, f2, "jcrid=ry001"));
             Assert.Equal(mark, Scdj(djid, "lasc_process"));
+            if (type == "gja_ydj")
+            {
+                // 阴道镜带出自己的图像，不是染色观察的
+                f.Scalar("insert into lasc_fn.sj_photo_img (yhid,imgid,dwid,dyb,dybid,httpurl,zt,last_modified) values ('1001','img4605r','dw001','sj_lasc_gja_rsgc','" + djid + "','http://pacs/4605.png',0,now()),"
+                    + "('1001','img4605','dw001','sj_lasc_gja_ydj','" + djid + "','http://pacs/4605.jpg',0,now())");
+                Assert.Equal("jpg", (string)Gja("gjaInit", djid, type)["data"]["imgType"]);
+            }
             JObject d = (JObject)Gja("gjaInit", djid, type)["data"];
             Assert.True((bool)d["dataStatu"]);
             Assert.Equal(value, (string)d[field]);

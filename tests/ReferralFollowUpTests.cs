@@ -265,6 +265,7 @@ namespace AppLasc.Tests
         public void LascSfSaveRefusals()
         {
             string djid = (string)f.Register("韩随访", "440106198005200181")["djid"];
+            No(SfSave("czy003", djid), "没有新增权限");
             No(SfSave("czy001", "none"), "请先登记个人信息");
             No(SfSave("czy001", djid, "sfrq=" + Tomorrow), "随访时间不能大于当前时间");
             string sfid = (string)SfSave("czy001", djid)["data"]["sfid"];

@@ -90,6 +90,9 @@ namespace AppLasc.Tests
 
             JObject scdj = f.Register("何静", "440106198005200064");
             Assert.Equal("已有登记数据不能重复登记", SaveMsg("czy001", "grid=" + (string)scdj["grid"]));
+            // 去年的登记不妨碍今年再登记
+            f.Scalar("update lasc_fn.sj_lasc_scdj set djrq=date_sub(djrq, interval 1 year) where djid='" + (string)scdj["djid"] + "'");
+            Assert.Equal("数据提交成功", SaveMsg("czy001", "grid=" + (string)scdj["grid"]));
             Assert.Equal("非登记机构不能修改", SaveMsg("czy002", "djid=" + (string)scdj["djid"], "grid=" + (string)scdj["grid"]));
 
             FinishRxa((string)scdj["djid"]);
