@@ -1393,6 +1393,10 @@ namespace AppLasc
                     zdjl.zt = 1;
                     zdjl.last_modified = DateTime.Now;
                     List.Add(dbll.CervicalDiagnosisService.UpdateSql(zdjl));
+                    scdj.lasc_gja_finish = false;
+                    scdj.lasc = false;
+                    scdj.lasc_process = scdj.lasc_process.Replace("[宫颈癌筛查完毕]", "");
+                    List.Add(dbll.ScreeningRegistrationService.UpdateSql(scdj));
                 }
             }
             else

@@ -137,6 +137,7 @@ namespace AppLasc.Tests
 
             Is("数据删除成功", Gja("gjaDelete", djid, "gja_zd"));
             Assert.False((bool)Gja("gjaInit", djid, "gja_zd")["data"]["dataStatu"]);
+            Assert.Equal("0,0,[乳腺癌筛查完毕]", Scdj(djid, "concat(lasc,',',lasc_gja_finish,',',lasc_process)"));
         }
 
         [Fact]
@@ -207,6 +208,8 @@ namespace AppLasc.Tests
             string data = "data=[{\"bblx\":\"HPV\",\"bbbh\":\"H4611\"},{\"bblx\":\"TCT\",\"bbbh\":\"T4611\"},{\"bblx\":\"病理\",\"bbbh\":\"\"}]";
             Is("标本登记完成", f.Call("sj_lasc_gja", "LascBbhSave", "djid=" + djid, data));
             Is("标本登记完成", f.Call("sj_lasc_gja", "LascBbhSave", "djid=" + djid, data));
+            // 已登记的编号不再新增
+            Assert.Equal(2L, Convert.ToInt64(f.Scalar("select count(*) from lasc_fn.sj_lasc_gja_bbjl where djid='" + djid + "'")));
             JArray list = (JArray)Is("数据读取成功", f.Call("sj_lasc_gja", "LascBbhList", "djid=" + djid))["data"];
             Assert.Equal(3, list.Count);
             Assert.Equal("HPV,H4611,png,True|TCT,T4611,,False|病理,,,False", string.Join("|", list.Select(x =>
