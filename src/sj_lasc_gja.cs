@@ -1455,7 +1455,7 @@ namespace AppLasc
                         }
                     }
                     _json.Append(JsonConvert.SerializeObject(arrRes));
-                    strCode = "200";
+                    strCode = StatusCode._200;
                     strMsg = "数据读取成功";
                 }
                 else
@@ -1495,7 +1495,7 @@ namespace AppLasc
                         }
                     }
                     DbHelper.ExecuteSqlTran(List);
-                    strCode = "200";
+                    strCode = StatusCode._200;
                     strMsg = "标本登记完成";
                 }
                 else
