@@ -500,8 +500,7 @@ namespace AppLasc
             {
                 strMsg = JString.ReplaceAll(ex.Message.ToString());
             }
-            string json = JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
-            return json;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
         }
 
         #region[private gjaSave]
@@ -1221,8 +1220,7 @@ namespace AppLasc
             {
                 strMsg = JString.ReplaceAll(ex.Message.ToString());
             }
-            string json = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return json;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
         #region[private gjaDelete]

@@ -859,9 +859,7 @@ namespace AppLasc
                 strMsg = JString.ReplaceAll(ex.Message.ToString());
             }
 
-            string results = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-
-            return results;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
 
@@ -1390,7 +1388,6 @@ namespace AppLasc
                 string _djid = requst["djid"];
                 string zzid = requst["zzid"];
 
-                System.Data.DataTable dt = new System.Data.DataTable();
                 db.sj_lasc_scdj scdj = ScreeningRegistrationService.GetModel(Czy.yhid, _djid);
                 if (scdj != null)
                 {
@@ -1445,8 +1442,6 @@ namespace AppLasc
 
                         }
                     }
-
-                    dt.Dispose();
 
                     strCode = StatusCode._200; strMsg = "数据读取成功";
                     _json.Append(JsonConvert.SerializeObject(result));
@@ -1807,9 +1802,7 @@ namespace AppLasc
                 strMsg = JString.ReplaceAll(ex.Message.ToString());
             }
 
-            string results = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-
-            return results;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
 
@@ -1940,9 +1933,7 @@ namespace AppLasc
                 strMsg = JString.ReplaceAll(ex.Message.ToString());
             }
 
-            string results = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-
-            return results;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
         #endregion
@@ -2358,9 +2349,7 @@ namespace AppLasc
                 strMsg = JString.ReplaceAll(ex.Message.ToString());
             }
 
-            string results = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-
-            return results;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
 
