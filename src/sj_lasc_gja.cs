@@ -1480,8 +1480,8 @@ namespace AppLasc
                     ArrayList List = new ArrayList();
                     foreach (JObject json in arrRes)
                     {
-                        string bblx = ((JValue)json["bblx"]).ToString();
-                        string bbbh = ((JValue)json["bbbh"]).ToString();
+                        string bblx = json["bblx"].ToString();
+                        string bbbh = json["bbbh"].ToString();
                         if (!string.IsNullOrEmpty(bbbh))
                         {
                             db.sj_lasc_gja_bbjl model = GjaBbbhWrite(scdj, bblx, bbbh);
@@ -1632,8 +1632,8 @@ namespace AppLasc
                 JArray jg = DbHelper.QueryArr("exec " + DbHelper._FN + ".dbo.proc_lasc_fkjc_lisresult '" + SqlText(Czy.yhid) + "','" + SqlText(Czy.dwid) + "','" + SqlText(scdj.djid) + "'");
                 foreach (JObject item in jg)
                 {
-                    string xmmc = ((JValue)item["xmmc"]).ToString();
-                    string jgz = ((JValue)item["jg"]).ToString();
+                    string xmmc = item["xmmc"].ToString();
+                    string jgz = item["jg"].ToString();
                     switch (xmmc)
                     {
                         case "清洁度":

@@ -409,7 +409,7 @@ namespace AppLasc
                 rxcz.yhid = Czy.yhid;
                 rxcz.djid = scdj.djid;
                 rxcz.dwid = Czy.dwid;
-                rxcz.zt = Convert.ToByte(0);
+                rxcz.zt = 0;
                 rxcz.jcdwid = Czy.dwid;
                 rxcz.jcdwmc = Czy.dwmc;
                 _brxasc = true;
@@ -533,7 +533,7 @@ namespace AppLasc
                 rxcc.yhid = Czy.yhid;
                 rxcc.djid = scdj.djid;
                 rxcc.dwid = Czy.dwid;
-                rxcc.zt = Convert.ToByte(0);
+                rxcc.zt = 0;
                 rxcc.jcdwid = Czy.dwid;
                 rxcc.jcdwmc = Czy.dwmc;
                 _brxasc = true;
@@ -685,7 +685,7 @@ namespace AppLasc
                 rxmb.yhid = Czy.yhid;
                 rxmb.djid = scdj.djid;
                 rxmb.dwid = Czy.dwid;
-                rxmb.zt = Convert.ToByte(0);
+                rxmb.zt = 0;
                 rxmb.jcdwid = Czy.dwid;
                 rxmb.jcdwmc = Czy.dwmc;
                 _brxasc = true;
@@ -811,7 +811,7 @@ namespace AppLasc
                 rxzd.yhid = Czy.yhid;
                 rxzd.djid = scdj.djid;
                 rxzd.dwid = Czy.dwid;
-                rxzd.zt = Convert.ToByte(0);
+                rxzd.zt = 0;
                 _brxasc = true;
             }
             else
@@ -943,7 +943,7 @@ namespace AppLasc
                     sfdj.sfid = JDBGeneral.JImportData.GetTableid(Czy.dwid);
                     sfdj.djid = scdj.djid;
                     sfdj.dwid = Czy.dwid;
-                    sfdj.zt = Convert.ToByte(0);
+                    sfdj.zt = 0;
                     sfdj.sfrid = Czy.ryid;
                     sfdj.sfr = Czy.xm;
                     sfdj.sfjgid = Czy.dwid;
