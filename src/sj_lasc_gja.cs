@@ -752,10 +752,10 @@ namespace AppLasc
                 gjxb.jcdwmc = jcdw.mc;
             }
             gjxb.last_modified = DateTime.Now;
-            string bhpv = dbll.LocalSystemSettingService.getDqz(Czy.yhid, Czy.dwid, "21211");
+            string bgjxb = dbll.LocalSystemSettingService.getDqz(Czy.yhid, Czy.dwid, "21211");
             if (_bgjasc)
             {
-                if (bhpv == "True" || bhpv == "true")
+                if (bgjxb == "True" || bgjxb == "true")
                 {
                     if (string.IsNullOrEmpty(requst["jcdh"]))
                     {

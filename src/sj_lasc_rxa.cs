@@ -221,10 +221,10 @@ namespace AppLasc
             jObject.Add("rxcc", bStatu);
             jObject.Add("dataStatu", bStatu);
 
-            List<db.sj_photo_img> lstRxczImg = dbll.bSjphotoimg.GetModelFilter(Czy.yhid, " and dyb='sj_lasc_rxa_rxcc' and dybid='" + SqlText(scdj.djid) + "'");
-            if (lstRxczImg.Count > 0)
+            List<db.sj_photo_img> lstRxccImg = dbll.bSjphotoimg.GetModelFilter(Czy.yhid, " and dyb='sj_lasc_rxa_rxcc' and dybid='" + SqlText(scdj.djid) + "'");
+            if (lstRxccImg.Count > 0)
             {
-                jObject.Add("img", lstRxczImg[0].httpurl);
+                jObject.Add("img", lstRxccImg[0].httpurl);
             }
 
             List<db.LisResultRecord> lstJzjl = dbll.bSjfybjjzjl.GetModelFilter(rxcc.yhid, " and daid='" + SqlText(rxcc.djid) + "' and dyb='sj_lasc_scdj' and dybid='" + SqlText(rxcc.djid) + "' and yhid='" + SqlText(rxcc.yhid) + "'");
@@ -269,10 +269,10 @@ namespace AppLasc
             jObject.Add("rxmb", bStatu);
             jObject.Add("dataStatu", bStatu);
 
-            List<db.sj_photo_img> lstRxczImg = dbll.bSjphotoimg.GetModelFilter(Czy.yhid, " and dyb='sj_lasc_rxa_rxmb' and dybid='" + SqlText(scdj.djid) + "'");
-            if (lstRxczImg.Count > 0)
+            List<db.sj_photo_img> lstRxmbImg = dbll.bSjphotoimg.GetModelFilter(Czy.yhid, " and dyb='sj_lasc_rxa_rxmb' and dybid='" + SqlText(scdj.djid) + "'");
+            if (lstRxmbImg.Count > 0)
             {
-                jObject.Add("img", lstRxczImg[0].httpurl);
+                jObject.Add("img", lstRxmbImg[0].httpurl);
             }
 
             return jObject;
@@ -590,10 +590,10 @@ namespace AppLasc
             rxcc.r_zkms_fj = requst["r_zkms_fj"] == null ? rxcc.r_zkms_fj : Convert.ToString(requst["r_zkms_fj"]);
 
             #region 编号分批配置
-            string gjhfpoz = dbll.LocalSystemSettingService.getDqz(Czy.yhid, Czy.dwid, "21208");
+            string bhfppz = dbll.LocalSystemSettingService.getDqz(Czy.yhid, Czy.dwid, "21208");
             if (_brxasc)
             {
-                if (gjhfpoz == "True" || gjhfpoz == "true")
+                if (bhfppz == "True" || bhfppz == "true")
                 {
                     if (string.IsNullOrEmpty(requst["bcdh"]))
                     {
@@ -718,10 +718,10 @@ namespace AppLasc
             rxmb.clyj = requst["clyj"] == null ? rxmb.clyj : Convert.ToString(requst["clyj"]);
             rxmb.bz = requst["bz"] == null ? rxmb.bz : Convert.ToString(requst["bz"]);
             #region 编号分批
-            string gjhfpoz = dbll.LocalSystemSettingService.getDqz(Czy.yhid, Czy.dwid, "21209");
+            string bhfppz = dbll.LocalSystemSettingService.getDqz(Czy.yhid, Czy.dwid, "21209");
             if (_brxasc)
             {
-                if (gjhfpoz == "True" || gjhfpoz == "true")
+                if (bhfppz == "True" || bhfppz == "true")
                 {
                     if (string.IsNullOrEmpty(requst["jcdh"]))
                     {

@@ -201,7 +201,7 @@ namespace AppLasc
                 db.sj_lasc_scdj Model = dbll.ScreeningRegistrationService.GetModel(this.Czy.yhid, this.requst["djid"]);
                 if (Model != null)
                 {
-                    db.PersonalInfo gransjcheckModel = dbll.PersonalInfoService.GetModel(this.Czy.yhid, Model.grid);
+                    db.PersonalInfo grxxModel = dbll.PersonalInfoService.GetModel(this.Czy.yhid, Model.grid);
                     db.sj_lasc_sfdj sfModel = dbll.ScreeningFollowUpService.GetModel(this.Czy.yhid, this.requst["sfid"]);
                     //新增
                     if (sfModel == null)
@@ -222,7 +222,7 @@ namespace AppLasc
 
                     //签入个人信息
                     JObject sfJObject = JObject.Parse(JsonConvert.SerializeObject(sfModel));
-                    sfJObject.Add("xm", gransjcheckModel.xm);
+                    sfJObject.Add("xm", grxxModel.xm);
                     sfJObject.Add("lxdh", Model.lxdh);
                     sfJObject.Add("rxa_bb",true);
                     sfJObject.Add("gja_bb", true);
